@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.IO;
 using GMap.NET;
-using PhotoSprite;
 using 读取EXCEL;
 using Ionic.Zip;
 

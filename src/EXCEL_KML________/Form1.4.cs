@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Ionic.Zip;
 using System.Data.OleDb;
 using GMap.NET;
-using PhotoSprite;
 using System.Drawing.Drawing2D;
 
 

@@ -7,19 +7,12 @@ using Excel = Microsoft.Office.Interop.Excel;
 using GMap.NET;
 using System.Data.OleDb;
 using System.Diagnostics;
-using _56ac.c22c1dd._4bcbada;
-using _56ac.c22c1dd;
 using Microsoft.Win32;
 using System.IO;
-using yanxianluqugaochen;
-using PhotoSpriteProcessingDLL;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 using Ionic.Zip;
 using ICSharpCode.SharpZipLib.GZip;
 using 读取EXCEL;
-using 大地坐标解算基站扇区坐标生成2014._4._12;
-using Interop.EARTHLib;
 
 namespace EXCEL转KML高级模式通用版本
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using GMap.NET;
-using GMap.NET.WindowsForms;
 using System.Drawing;
 using sys = System.IO;
 using System.Net.Sockets;

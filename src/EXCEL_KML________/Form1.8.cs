@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
-using 大地坐标解算基站扇区坐标生成2014._4._12;
 
 
 namespace EXCEL转KML高级模式通用版本

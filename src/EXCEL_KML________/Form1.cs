@@ -4,10 +4,8 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Data;
 using System.Data.OleDb;
 using System.Windows.Forms;
-using AccessHelper;
 
 
-using PhotoSprite;
 using Excel = Microsoft.Office.Interop.Excel;
 
 using GMap.NET;
@@ -15,14 +13,6 @@ using GMap.NET;
 using System.Web;
 using System.Security.Cryptography;
 using System.Management;
-using MapConVert;
-using ZENDEVIK;
-using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.WindowsForms.ToolTips;
-using 大地坐标解算基站扇区坐标生成2014._4._12;
-using _3DmaxKML;
-using ZENDEVIK.Properties;
 using Ionic.Zip;
 
 namespace EXCEL转KML高级模式通用版本

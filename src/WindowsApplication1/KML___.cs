@@ -9,7 +9,6 @@ using 读取EXCEL;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using zendavel_0;
 using ACCESS连接类;
 namespace WindowsApplication1
 {
