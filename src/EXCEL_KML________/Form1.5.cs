@@ -700,12 +700,12 @@ namespace EXCEL转KML高级模式通用版本
             }
             // Image.FromFile throws if the icon file is missing from the folder under the startup
             // path.
-            NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath + "\\图标\\pushpin", "ylw-pushpin.png"));
+            NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "ylw-pushpin.png"));
             // Path.Combine puts a backslash between the URL and the file name, so "…/pushpin" and
             // "ylw-pushpin.png" give "…/pushpin\ylw-pushpin.png". The Replace turns that backslash
             // into a forward slash.
             NormalIcon.BackgroundImage.Tag = Path.Combine(@"http://maps.google.com/mapfiles/kml/pushpin", "ylw-pushpin.png").Replace('\\', '/');
-            HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath + "\\图标\\pushpin", "red-pushpin.png"));
+            HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "red-pushpin.png"));
             HiglightIcon.BackgroundImage.Tag = Path.Combine(@"http://maps.google.com/mapfiles/kml/pushpin", "red-pushpin.png").Replace('\\', '/');
             Control.CheckForIllegalCrossThreadCalls = false;
             // The same subkey scan sets is3 and is2 by matching the strings returned for "3" and

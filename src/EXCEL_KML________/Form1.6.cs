@@ -136,9 +136,9 @@ namespace EXCEL转KML高级模式通用版本
              HiglightIcon.BackgroundImage.Tag=inifile.IniReadValue("higlighticon", "tag");
              // For a Tag ending in ".../groupA/pin.png", this loads StartupPath\图标\groupA\pin.png.
              string[] normaliconurl = NormalIcon.BackgroundImage.Tag.ToString().Split(new char[] { '/' });
-             NormalIcon.BackgroundImage = Image.FromFile(Application.StartupPath + "\\图标\\" + normaliconurl[normaliconurl.Length - 2] + "\\" + normaliconurl[normaliconurl.Length - 1]);
+             NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", normaliconurl[normaliconurl.Length - 2], normaliconurl[normaliconurl.Length - 1]));
              string[] higliticonurl = HiglightIcon.BackgroundImage.Tag.ToString().Split(new char[] { '/' });
-             HiglightIcon.BackgroundImage = Image.FromFile(Application.StartupPath + "\\图标\\" + higliticonurl[higliticonurl.Length - 2] + "\\" + higliticonurl[higliticonurl.Length - 1]);
+             HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", higliticonurl[higliticonurl.Length - 2], higliticonurl[higliticonurl.Length - 1]));
             // This count drives how many "comboxtext" entries refill every ComboBox and
             // CheckedListBox below.
             columncount=Convert.ToInt32(inifile.IniReadValue("datacolumncount","count"));
@@ -953,6 +953,13 @@ namespace EXCEL转KML高级模式通用版本
             HighlightLineColorcomboBox15.SelectedIndex = dataGridView1.Columns.Count - 1;
             HightlightLineScalecomboBox14.SelectedIndex = dataGridView1.Columns.Count - 1;
             ModelColumnscomboBox1.SelectedIndex = dataGridView1.Columns.Count - 1;
+            // The line, polygon and sector pickers list the same headers, "无" selected.
+            foreach (ComboBox cb in new ComboBox[] { comboBox1LonLatarray, comboBoxLineHight, comboBox1LineMode, comboBox1PolygonName, comboBox1PolygonDes, comboBox2PolygonOuter, comboBox3PolygonOutColor, comboBox4PolygonAltitude, comboBox5PolyonLineWidth, comboBox6PolorFillColor, comboBox1半径, comboBox2高度, comboBox3方向角, comboBox4半功率角, comboBox5倾角 })
+            {
+                cb.Items.Clear();
+                foreach (DataGridViewColumn col in dataGridView1.Columns) cb.Items.Add(col.HeaderText);
+                cb.SelectedIndex = cb.Items.Count - 1;
+            }
 
            
                

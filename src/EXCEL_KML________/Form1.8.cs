@@ -17,13 +17,13 @@ namespace EXCEL转KML高级模式通用版本
         /// opening fragment needs its matching closing fragment, or the written file will not be
         /// well-formed XML.
         /// </summary>
-        public const string conplacemarkname="<Placemark><name>";
-        public const string condescriptiontxt = "</name><description>";
-        public const string kmlstartconname = @"<?xml version=""1.0"" encoding=""UTF-8""?><kml xmlns=""http://www.opengis.net/kml/2.2"" xmlns:gx=""http://www.google.com/kml/ext/2.2"" xmlns:kml=""http://www.opengis.net/kml/2.2"" xmlns:atom=""http://www.w3.org/2005/Atom""><Document><name>";
-        public const string advertisement="软件作者：示例软件工作室，官方网站：http://www.sample-gis.example/  天下之大奇地理信息系统,QQ群：示例软件1（群号：100000001）（群号：100000002）（群号：100000003）";
-        public const string conattiduemode = "</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>";
-        public const string linemodend = "</altitudeMode><coordinates>";
-        public const string lineplaceend = "</coordinates></LineString></Placemark>";
+        public string conplacemarkname="<Placemark><name>";
+        public string condescriptiontxt = "</name><description>";
+        public string kmlstartconname = @"<?xml version=""1.0"" encoding=""UTF-8""?><kml xmlns=""http://www.opengis.net/kml/2.2"" xmlns:gx=""http://www.google.com/kml/ext/2.2"" xmlns:kml=""http://www.opengis.net/kml/2.2"" xmlns:atom=""http://www.w3.org/2005/Atom""><Document><name>";
+        public string advertisement="软件作者：示例软件工作室，官方网站：http://www.sample-gis.example/  天下之大奇地理信息系统,QQ群：示例软件1（群号：100000001）（群号：100000002）（群号：100000003）";
+        public string conattiduemode = "</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>";
+        public string linemodend = "</altitudeMode><coordinates>";
+        public string lineplaceend = "</coordinates></LineString></Placemark>";
 
 
         int TablehasLonStart;
