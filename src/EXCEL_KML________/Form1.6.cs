@@ -395,6 +395,7 @@ namespace EXCEL转KML高级模式通用版本
             kmldata = "";
             IconSyle = "";
             plackname = "";
+            modelcollection = "";
             // modelist collects every file that goes into the archive. It is cleared so models
             // from a previous run are not packed again.
             modelist.Clear();
@@ -458,7 +459,7 @@ namespace EXCEL转KML高级模式通用版本
                                 // In per-row mode the model cell names a subfolder of the model
                                 // root. The Contains check keeps each folder in the list once, and
                                 // the placemark then refers to it by folder name only.
-                                modelforldertemp = modelforlder + "\\" + dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value.ToString();//这是一个模型的目录
+                                modelforldertemp = Path.Combine(modelforlder, dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value.ToString());//这是一个模型的目录
                                 if (!modelist.Contains(modelforldertemp))
                                 {
                                     modelist.Add(modelforldertemp);
@@ -957,7 +958,7 @@ namespace EXCEL转KML高级模式通用版本
             foreach (ComboBox cb in new ComboBox[] { comboBox1LonLatarray, comboBoxLineHight, comboBox1LineMode, comboBox1PolygonName, comboBox1PolygonDes, comboBox2PolygonOuter, comboBox3PolygonOutColor, comboBox4PolygonAltitude, comboBox5PolyonLineWidth, comboBox6PolorFillColor, comboBox1半径, comboBox2高度, comboBox3方向角, comboBox4半功率角, comboBox5倾角 })
             {
                 cb.Items.Clear();
-                foreach (DataGridViewColumn col in dataGridView1.Columns) cb.Items.Add(col.HeaderText);
+                for (int i = 0; i < dataGridView1.Columns.Count; i++) cb.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
                 cb.SelectedIndex = cb.Items.Count - 1;
             }
 

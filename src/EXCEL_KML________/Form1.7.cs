@@ -111,6 +111,7 @@ namespace EXCEL转KML高级模式通用版本
            linecolcet = "";
            linestyletxt = "";
            sameicon = true;
+           polygoncoordnates = null;
 
         for (int i = 0; i < IconNameColumns.Items.Count; i++)
         {
@@ -305,6 +306,8 @@ namespace EXCEL转KML高级模式通用版本
                     }
                 }
             }
+            // The last group has no following name change, so it is emitted here.
+            linecolcet += creatpolygonplacemark(temp1, description, "polygonstyleshare", PolygonAltituded, polygoncoordnates);
             // As in the single-polygon mode, one shared style uses the values of the last row
             // read.
             linestyletxt = creatpolygonStyle("polygonstyleshare", PolygonOuterLineColord, PolygonOuterLineWidthd, PolygonFillColord);

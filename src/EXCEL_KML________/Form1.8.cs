@@ -321,11 +321,10 @@ namespace EXCEL转KML高级模式通用版本
 
                     }
                 }
+            }
 
         
 
-                // This block sits inside the isinsamexls branch, so it runs only when both
-                // isinsamexls and isSameRow are true.
                 if (isSameRow)
                 {
                     for (int i = LonLatStartRow - 1; i < dataGridView1.RowCount; i++)
@@ -405,8 +404,6 @@ namespace EXCEL转KML高级模式通用版本
             }
 
             button4.Enabled = true;
-
-            }
 
         }
 

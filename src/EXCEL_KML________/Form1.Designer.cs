@@ -60,19 +60,26 @@ namespace EXCEL转KML高级模式通用版本
             System.Data.DataSet ds = 读取EXCEL.ExcelReader.Read(file);
             listBox1.Items.Clear();
             foreach (System.Data.DataTable t in ds.Tables) listBox1.Items.Add(t.TableName);
-            dataGridView1.DataSource = ds.Tables[0];
+            Show(ds.Tables[0]);
         }
 
         /// <summary>读取EXCEL文件的第sheetIndex张表到表格中</summary>
         public void GetDataFromExcelWithAppointSheetName(string file, int sheetIndex)
         {
-            dataGridView1.DataSource = 读取EXCEL.ExcelReader.Read(file).Tables[sheetIndex];
+            Show(读取EXCEL.ExcelReader.Read(file).Tables[sheetIndex]);
         }
 
         /// <summary>读取folder下的CSV文件file到表格中</summary>
         public void GetDataSetFromCSV(string folder, string file)
         {
-            dataGridView1.DataSource = 读取EXCEL.ExcelReader.ReadCsv(System.IO.Path.Combine(folder, file));
+            Show(读取EXCEL.ExcelReader.ReadCsv(System.IO.Path.Combine(folder, file)));
+        }
+
+        /// <summary>表格显示table；之后给table加的列（调用处加的"无"列）重新绑定后才在Mono的表格中出现</summary>
+        void Show(System.Data.DataTable table)
+        {
+            table.Columns.CollectionChanged += delegate { dataGridView1.DataSource = null; dataGridView1.DataSource = table; };
+            dataGridView1.DataSource = table;
         }
 
         T Add<T>(Control parent, string name, string text, string label = null) where T : Control, new()
@@ -136,16 +143,15 @@ namespace EXCEL转KML高级模式通用版本
             t.Width = width;
             return t;
         }
-        CheckedListBox L(Control parent, string name, string label, EventHandler all, EventHandler invert, string allname, string invertname)
+        CheckedListBox L(Control parent, string name, string label, out FlowLayoutPanel box)
         {
-            FlowLayoutPanel box = Add<FlowLayoutPanel>(parent, "", "");
+            box = Add<FlowLayoutPanel>(parent, "", "");
             box.FlowDirection = FlowDirection.TopDown;
             box.AutoSize = true;
             box.Controls.Add(new Label { Text = label, AutoSize = true });
             CheckedListBox c = Add<CheckedListBox>(box, name, "");
             c.Size = new Size(150, 110);
             c.CheckOnClick = true;
-            if (all != null) { B(box, allname, "全选", all); B(box, invertname, "反选", invert); }
             return c;
         }
         FlowLayoutPanel Page(TabControl tabs, string title)
@@ -200,9 +206,15 @@ namespace EXCEL转KML高级模式通用版本
             LongitudeColumncomboBox1 = C(pt, "LongitudeColumncomboBox1", "经度列");
             LatitudeColumncomboBox1 = C(pt, "LatitudeColumncomboBox1", "纬度列");
             LatitudeColumncomboBox1.SelectedIndexChanged += LatitudeColumncomboBox1_SelectedIndexChanged;
-            IconNameColumns = L(pt, "IconNameColumns", "名称列", button10_Click, button11_Click, "button10", "button11");
-            IconInnerTextColumns = L(pt, "IconInnerTextColumns", "描述列", button13_Click, button12_Click, "button13", "button12");
-            IconInnerImageColumns = L(pt, "IconInnerImageColumns", "图片列", button15_Click, button14_Click, "button15", "button14");
+            IconNameColumns = L(pt, "IconNameColumns", "名称列", out FlowLayoutPanel box);
+            button10 = B(box, "button10", "全选", button10_Click);
+            button11 = B(box, "button11", "反选", button11_Click);
+            IconInnerTextColumns = L(pt, "IconInnerTextColumns", "描述列", out box);
+            button13 = B(box, "button13", "全选", button13_Click);
+            button12 = B(box, "button12", "反选", button12_Click);
+            IconInnerImageColumns = L(pt, "IconInnerImageColumns", "图片列", out box);
+            button15 = B(box, "button15", "全选", button15_Click);
+            button14 = B(box, "button14", "反选", button14_Click);
             NormalIcon = Add<Button>(pt, "NormalIcon", "", "正常图标");
             HiglightIcon = Add<Button>(pt, "HiglightIcon", "", "高亮图标");
             foreach (Button icon in new[] { NormalIcon, HiglightIcon }) { icon.Size = new Size(32, 32); icon.BackgroundImageLayout = ImageLayout.Zoom; }
@@ -287,7 +299,7 @@ namespace EXCEL转KML高级模式通用版本
             checkBox4 = K(bt, "checkBox4", "线段", null);
             checkBox3 = K(bt, "checkBox3", "线条", null);
             isconnectotherline = K(bt, "isconnectotherline", "连接其它表", null);
-            targetexcelname = L(bt, "targetexcelname", "目标表名列", null, null, null, null);
+            targetexcelname = L(bt, "targetexcelname", "目标表名列", out box);
             targetexcelnamecomboBox1 = C(bt, "targetexcelnamecomboBox1", "目标表名列");
             button16 = B(bt, "button16", "选择文件夹批量转换", button16_Click);
 
