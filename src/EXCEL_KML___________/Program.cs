@@ -733,7 +733,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                                 generaldes + "<hr>" +
                                 dataGridView1.Columns[System.Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() +
                                 ":" +
-                                dataGridView1[System.Convert.ToInt32(pointdescriptionarray[j]), aa].Value.ToString() + "</hr>";
+                                dataGridView1[System.Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
                         }
 
                         // The style id is "linestyle" + row index, so every row gets its own id.

@@ -114,10 +114,10 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // The icon shown in the form is loaded from the local icon folder. The Tag holds the
             // matching public URL, and that URL is what a KML href should point at. The local file
             // name and the URL file name must stay identical.
-            NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath + "\\图标\\pushpin", "ylw-pushpin.png"));
+            NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "ylw-pushpin.png"));
             NormalIcon.BackgroundImage.Tag = Path.Combine(
                 "http://maps.google.com/mapfiles/kml/pushpin", "ylw-pushpin.png");
-            HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath + "\\图标\\pushpin", "red-pushpin.png"));
+            HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "red-pushpin.png"));
             HiglightIcon.BackgroundImage.Tag = Path.Combine(
                 "http://maps.google.com/mapfiles/kml/pushpin", "red-pushpin.png");
 
