@@ -52,7 +52,6 @@ namespace EARTHLib
         public ApplicationGE()
         {
             render.Paint += (s, e) => Draw(e.Graphics);
-            render.CreateControl();
         }
 
         /// <summary>Half the view height in degrees of latitude / width in degrees of longitude

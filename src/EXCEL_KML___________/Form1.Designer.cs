@@ -279,10 +279,10 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             camera.Range = 700d;
             ge.SetCamera(camera, 5d);
             System.Threading.Thread.Sleep(1000);
-            scp.CaptureWindowToFile(new System.IntPtr(ge.GetRenderHwnd()), "G:\\PPP\\" + creatpointname(r, ";") + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
+            scp.CaptureWindowToFile(new System.IntPtr(ge.GetRenderHwnd()), creatpointname(r, ";") + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
             EARTHLib.ViewExtentsGE extents = ge.ViewExtents;
-            System.IO.File.WriteAllText("G:\\PPP\\" + creatpointname(r, ";") + ".kml",
-                cr.creatimageoverlay(r.ToString(), "ffffffff", "G:\\PPP\\" + creatpointname(r, ";") + ".jpeg", "0", "clamptoground",
+            System.IO.File.WriteAllText(creatpointname(r, ";") + ".kml",
+                cr.creatimageoverlay(r.ToString(), "ffffffff", creatpointname(r, ";") + ".jpeg", "0", "clamptoground",
                     extents.North.ToString(), extents.South.ToString(), extents.East.ToString(), extents.West.ToString(), camera.Azimuth.ToString()));
         }
 
@@ -305,8 +305,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         + lineplaceend;
                     string points = cr.creatpointplacemark("", "", "", startLongitude + "," + startLatitude + "," + height)
                         + cr.creatpointplacemark("", "", "", endLongitude + "," + endLatitude + "," + height);
-                    System.IO.File.WriteAllText("c:\\temp.kml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name>" + points + kmldata + "</Document></kml>");
-                    ge.OpenKmlFile("c:\\temp.kml", 1);
+                    System.IO.File.WriteAllText("temp.kml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name>" + points + kmldata + "</Document></kml>");
+                    ge.OpenKmlFile("temp.kml", 1);
                     camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2d;
                     camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2d;
                     p1.Lng = double.Parse(startLongitude);

@@ -47,9 +47,15 @@ namespace EXCEL转KML高级模式通用版本高尔夫
         T Put<T>(T c, string name, string label) where T : Control
         {
             c.Name = name;
-            if (label != null)
-                page.Controls.Add(new Label { Text = label, AutoSize = true, Margin = new Padding(8, 8, 0, 0) });
-            page.Controls.Add(c);
+            if (label == null)
+            {
+                page.Controls.Add(c);
+                return c;
+            }
+            FlowLayoutPanel pair = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
+            pair.Controls.Add(new Label { Text = label, AutoSize = true, Margin = new Padding(3, 6, 0, 0) });
+            pair.Controls.Add(c);
+            page.Controls.Add(pair);
             return c;
         }
 
@@ -116,7 +122,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             textBox20 = Put(new TextBox { Width = 80 }, "textBox20", "备注");
             textBox20.TextChanged += textBox20_TextChanged;
             dataGridView1 = Put(new DataGridView { Width = 960, Height = 520 }, "dataGridView1", null);
-            page.SetFlowBreak(textBox20, true);
+            page.SetFlowBreak(textBox20.Parent, true);
             dataGridView1.CellContentClick += dataGridView1_CellContentClick;
 
             Page(tabs, "点");
@@ -146,7 +152,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             HiglightIconScal = Num("HiglightIconScal", "高亮图标大小", 1.2m);
             HiglightLabelColorbutton = Btn("HiglightLabelColorbutton", "高亮文字色", HiglightLabelColorbutton_Click, Color.Yellow);
             HiglightLabelScal = Num("HiglightLabelScal", "高亮文字大小", 1.2m);
-            page.SetFlowBreak(HiglightLabelScal, true);
+            page.SetFlowBreak(HiglightLabelScal.Parent, true);
             NormalIconColorcomboBox7 = Combo("NormalIconColorcomboBox7", "图标色列");
             NormalIconScalcomboBox6 = Combo("NormalIconScalcomboBox6", "图标大小列");
             NormalIconHrefcomboBox5 = Combo("NormalIconHrefcomboBox5", "图标列");
@@ -174,7 +180,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             NormalLineScalnumericUpDown6 = Num("NormalLineScalnumericUpDown6", "线宽", 3);
             HighLightLineColorbutton9 = Btn("HighLightLineColorbutton9", "高亮线色", HighLightLineColorbutton9_Click, Color.Red);
             HighlighLineScalnumericUpDown8 = Num("HighlighLineScalnumericUpDown8", "高亮线宽", 5);
-            page.SetFlowBreak(HighlighLineScalnumericUpDown8, true);
+            page.SetFlowBreak(HighlighLineScalnumericUpDown8.Parent, true);
             comboBox1LonLatarray = Combo("comboBox1LonLatarray", "坐标串列");
             comboBox1LineMode = Combo("comboBox1LineMode", "高度模式列");
             comboBoxLineHight = Combo("comboBoxLineHight", "高度列");
@@ -182,7 +188,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             NormalLineScalecomboBox12 = Combo("NormalLineScalecomboBox12", "线宽列");
             HighlightLineColorcomboBox15 = Combo("HighlightLineColorcomboBox15", "高亮线色列");
             HightlightLineScalecomboBox14 = Combo("HightlightLineScalecomboBox14", "高亮线宽列");
-            page.SetFlowBreak(HightlightLineScalecomboBox14, true);
+            page.SetFlowBreak(HightlightLineScalecomboBox14.Parent, true);
             button4 = Btn("button4", "生成线段KML", button4_Click);
             button5 = Btn("button5", "生成线条KML", button5_Click);
             button20 = Btn("button20", "屏幕角地形点", button20_Click);
