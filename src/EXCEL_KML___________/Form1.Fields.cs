@@ -70,9 +70,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
         {
             DataSet ds = 读取EXCEL.ExcelReader.Read(file);
             listBox1.Items.Clear();
-            foreach (DataTable table in ds.Tables)
-                listBox1.Items.Add(table.TableName);
-            dataGridView1.DataSource = ds.Tables[sheetIndex];
+            foreach (DataTable sheet in ds.Tables)
+                listBox1.Items.Add(sheet.TableName);
+            DataTable table = ds.Tables[sheetIndex];
+            // Mono的表格控件不显示绑定后才加入的列（调用者随后加入"无"列），加列时重新绑定
+            table.Columns.CollectionChanged += delegate { dataGridView1.DataSource = null; dataGridView1.DataSource = table; };
+            dataGridView1.DataSource = table;
         }
     }
 }
