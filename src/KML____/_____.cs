@@ -2,7 +2,7 @@ using System;
 
 namespace KML处理专家
 {
-    internal class 度分秒转换
+    public class 度分秒转换
     {
         public string dmf2d(string dmf)
         {

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using ACCESS连接类;
 namespace WindowsApplication1
 {
-    class KML转换类
+    public class KML转换类
     {
         /// <summary>
         /// Opens a document with the yellow-pushpin styles and one LineString placemark. Text from
@@ -47,7 +47,7 @@ namespace WindowsApplication1
         /// <summary>
         /// The elevation service URL takes path=lat,lng|lat,lng, then &amp;samples=N.
         /// </summary>
-        public const string elevationurlstart = "http://maps.googleapis.com/maps/api/elevation/xml?path=";
+        public string elevationurlstart = Environment.GetEnvironmentVariable("KML_ELEVATION_URL") ?? "http://maps.googleapis.com/maps/api/elevation/xml?path=";
 
         public const string elevationurlsample = "&samples=";
 
