@@ -534,9 +534,7 @@ namespace WindowsApplication1
                         miflongtitude = pointstr[0];
                         miflatitude = pointstr[1];
                     }
-                   // mif1 is overwritten on each point, so only the last point's MIF text is
-                   // returned.
-                   mif1=pointtomif(mifname, miflongtitude, miflatitude); 
+                   mif1+=pointtomif(mifname, miflongtitude, miflatitude); 
                 }
             }
             return mif1;
@@ -967,9 +965,9 @@ namespace WindowsApplication1
                                     // KML stores lng,lat[,alt], but the elevation service expects
                                     // lat,lng. That is why indices 1 and 0 are swapped here.
                                     pathlinearray.Add(d4[1] + "," + d4[0] + "|" + d5[1] + "," + d5[0]);
-                                    // Only the start point of each consecutive pair is added to
-                                    // the path string.
-                                    elevationurl.Append(d4[1] + "," + d4[0] + "|");
+                                    // The start point of each consecutive pair, and the end point
+                                    // of the last pair, is added to the path string.
+                                    elevationurl.Append(d4[1] + "," + d4[0] + "|" + (j == d3.Length - 2 ? d5[1] + "," + d5[0] + "|" : ""));
                                     kk++;
                                 }
                                 j++;
@@ -1154,10 +1152,9 @@ namespace WindowsApplication1
         }
         public string getlineelevationtopointtokmlline(ArrayList a1)
         {
-            // Reset the shared dedup list and point text before this run. elevationpointkml1 is
-            // not reset here.
+            // Reset the shared dedup list and point text before this run.
             aa.Clear();
-            elevationpointkml = "";
+            elevationpointkml = elevationpointkml1 = "";
             for (int j = 0; j < a1.Count; j++)
             {
                 bb = getelevationfromurltoarray(a1[j].ToString());
@@ -1340,9 +1337,7 @@ namespace WindowsApplication1
                     }
                     if (linetopoint != null)
                     {
-                        // linetopoint keeps growing across placemarks and is converted again each
-                        // time, so later placemarks also carry the points gathered before them.
-                        line += kmlpointtomanylinenohead(linetopoint);
+                        lineclect = ""; line += kmlpointtomanylinenohead(linetopoint); linetopoint = "";
                     }
 
                 }
@@ -1392,7 +1387,7 @@ namespace WindowsApplication1
                 }
                 if (linetopoint != null)
                 {
-                    line += kmlpointtomanylinenohead(linetopoint);
+                    lineclect = ""; line += kmlpointtomanylinenohead(linetopoint); linetopoint = "";
                 }
             }
             return cr.pointandlinehead + cr.yellow4linestyle + line + cr.pointandlineend;
@@ -1486,7 +1481,7 @@ namespace WindowsApplication1
                     }
                     // The count passed on is the number of space-separated tokens on the first
                     // line, including any empty ones.
-                    miflinetxt += creatmifLinearRingtxt(d3.Length.ToString(), mifline);
+                    miflinetxt += creatmiflinetxt(d3.Length.ToString(), mifline) + System.Environment.NewLine;
                 }
             }
             return miffilehead + miflinetxt;
