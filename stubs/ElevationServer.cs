@@ -83,7 +83,7 @@ namespace Stubs
                 double[] a = pts[s - 1], b = pts[s];
                 double len = along[s] - along[s - 1];
                 double t = k == samples - 1 && samples > 1 ? 1 : len == 0 ? 0 : (d - along[s - 1]) / len;
-                double lat = a[0] + (b[0] - a[0]) * t, lng = a[1] + (b[1] - a[1]) * t;
+                double lat = Math.Round(a[0] + (b[0] - a[0]) * t, 7), lng = Math.Round(a[1] + (b[1] - a[1]) * t, 7);
                 sb.Append(" <result>\n  <location>\n   <lat>" + lat.ToString("0.0000000", inv) + "</lat>\n   <lng>" + lng.ToString("0.0000000", inv)
                     + "</lng>\n  </location>\n  <elevation>" + Elevation(lat, lng).ToString("0.000000", inv) + "</elevation>\n </result>\n");
             }
