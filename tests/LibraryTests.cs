@@ -259,7 +259,6 @@ namespace Tests
             Assert.Equal(120.5125, double.Parse(d.dmf2d("120°30'45″")), 9);
         }
 
-#if DIALOG_DRIVER
         [Fact]
         public void NetworkLinkDialogWritesTheLink()
         {
@@ -277,6 +276,5 @@ namespace Tests
             }
             finally { form.Dispose(); }
         }
-#endif
     }
 }
