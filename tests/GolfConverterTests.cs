@@ -36,10 +36,11 @@ namespace Tests
             f?.Dispose();
         }
 
-        /// <summary>Starts the form with the trial counter at <paramref name="uses"/>; Load's messages are answered.</summary>
+        /// <summary>Starts the form as on a new install, or after <paramref name="uses"/> earlier starts; Load's messages are answered.</summary>
         Form1 Start(int uses = 0)
         {
-            Registry.SetValue(Key, "cs", uses);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\yanxianluqugaochen", false);
+            if (uses > 0) Registry.SetValue(Key, "cs", uses);
             f = DialogDriver.StartForm<Form1>(out loadTexts, "OK", "No", "OK");
             return f;
         }
