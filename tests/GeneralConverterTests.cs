@@ -36,6 +36,7 @@ namespace Tests
             Registry.SetValue(Counter, "cs", uses);
             Form1 f = DialogDriver.StartForm<Form1>(out texts, answers);
             forms.Add(f);
+            f.openFileDialog1.InitialDirectory = f.saveFileDialog1.InitialDirectory = dir;
             return f;
         }
 
