@@ -33,6 +33,9 @@ namespace Tests
         /// </summary>
         public static List<string> Run(Action action, params object[] answers)
         {
+            // Mono's file dialogs fall back to the Desktop folder, and say so in a message first
+            // when it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             List<string> seen = new List<string>();
             HashSet<Form> handled = new HashSet<Form>();
             Queue<object> queue = new Queue<object>(answers);
