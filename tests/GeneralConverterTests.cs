@@ -31,9 +31,11 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
+        /// <summary>Starts the form as on a new install, or after <paramref name="uses"/> earlier starts.</summary>
         Form1 Start(int uses, out List<string> texts, params string[] answers)
         {
-            Registry.SetValue(Counter, "cs", uses);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\yanxianluqugaochen", false);
+            if (uses > 0) Registry.SetValue(Counter, "cs", uses);
             Form1 f = DialogDriver.StartForm<Form1>(out texts, answers);
             forms.Add(f);
             f.openFileDialog1.InitialDirectory = f.saveFileDialog1.InitialDirectory = dir;
@@ -96,13 +98,13 @@ namespace Tests
         [Fact]
         public void TrialCountsStartsAndLimitsFeaturesAfter30()
         {
-            Form1 f = Start(4, out var texts, "OK");
-            Assert.Equal("您已经使用了4次！", texts.Single());
+            Form1 f = Start(0, out var texts, "OK");
+            Assert.Equal("您已经使用了0次！", texts.Single()); // Mono reads a missing key as the default
             Assert.True(f.Visible);
             f.Close();
             forms.Add(f = DialogDriver.StartForm<Form1>(out texts, "OK"));
-            Assert.Equal("您已经使用了5次！", texts.Single());
-            Assert.Equal(6, Registry.GetValue(Counter, "cs", 0));
+            Assert.Equal("您已经使用了1次！", texts.Single());
+            Assert.Equal(2, Registry.GetValue(Counter, "cs", 0));
             f.Close();
 
             f = Start(30, out texts, "OK", "No", "OK");

@@ -17,7 +17,7 @@ namespace photo2kml
         /// </summary>
         public static RegistryKey RegKey()
         {
-            return Registry.LocalMachine.CreateSubKey(@"SOFTWARE\yanxianluqugaochen\register");
+            return Registry.LocalMachine.CreateSubKey(@"SOFTWARE\photo2kml\register");
         }
 
         private static string hash(string text)
