@@ -125,7 +125,7 @@ namespace Tests
             Directory.CreateDirectory(icons);
             foreach (string png in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "图标", "pushpin")))
             {
-                File.Copy(png, Path.Combine(icons, Path.GetFileName(png)), true);
+                if (!File.Exists(Path.Combine(icons, Path.GetFileName(png)))) File.Copy(png, Path.Combine(icons, Path.GetFileName(png)));
             }
             T form = null;
             texts = Run(() => { form = new T(); form.Show(); }, answers);
