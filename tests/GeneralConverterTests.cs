@@ -214,6 +214,10 @@ namespace Tests
             f.HighlightModeCheckedBox.Checked = false;
             doc = Kml(Save(f.button3, "plain.kml"));
             Assert.Equal("#P1号塔正常", Placemarks(doc)[0].Element(k + "styleUrl").Value);
+            Assert.All(doc.Descendants(k + "LabelStyle"), l => Assert.Equal("1", l.Element(k + "scale").Value));
+            Pick(f.NormalLabelScalcomboBox3, "纬度");
+            Assert.Equal("30.2", Kml(Save(f.button3, "labels.kml")).Descendants(k + "LabelStyle").Last().Element(k + "scale").Value);
+            Pick(f.NormalLabelScalcomboBox3, "无");
             Assert.Empty(doc.Descendants(k + "StyleMap"));
 
             foreach (string form in new[] { "DMS", "PTK", "RTK" })
@@ -339,7 +343,9 @@ namespace Tests
             f.checkBox2.Checked = f.checkBox3.Checked = f.checkBox4.Checked = f.isconnectotherline.Checked = true;
             DialogDriver.Run(() => Click(f.button16), dir);
             Assert.Equal("2", f.button16.Text);
-            Assert.Equal(new[] { "B1", "B2" }, Names(Kml(Path.Combine(sub, "b.kml"))));
+            XDocument points = Kml(Path.Combine(sub, "b.kml"));
+            Assert.Equal(new[] { "B1", "B2" }, Names(points));
+            Assert.All(points.Descendants(k + "LabelStyle"), l => Assert.Equal("1", l.Element(k + "scale").Value));
             Assert.Equal(new[] { "A1到A2" }, Names(Kml(Path.Combine(dir, "a线段.kml"))));
             Assert.Equal(2, Tuples(Placemarks(Kml(Path.Combine(sub, "b线条.kml"))).Single()).Length);
             string bridge = Directory.GetFiles(dir, "bridage0.kml", SearchOption.AllDirectories).Single();
@@ -370,15 +376,20 @@ namespace Tests
         [Fact]
         public void SettingsSavedToIniLoadIntoAFreshForm()
         {
-            string xls = Xls("s.xls", ("s", new[] { "名称;经度;纬度", "A;1;2" }));
+            string xls = Xls("s.xls", ("s", new[] { "名称;经度;纬度", "A;1;2", "B;3;4", "C;5;6" }));
             Form1 a = Start();
             Open(a, xls);
             Pick(a.LongitudeColumncomboBox1, "经度");
+            Pick(a.LatitudeColumncomboBox1, "纬度");
+            Tick(a.IconNameColumns, "名称");
             Tick(a.IconInnerTextColumns, "纬度");
+            Click(a.NormalIcon);
+            Application.OpenForms.OfType<KMLPOINTDIALOG.图标配制>().Single().Pick("pushpin/red-pushpin.png");
             a.textBox6.Text = "3";
             a.NormalIconScale.Value = 2.5m;
             a.NormalIconColorButton8.BackColor = Color.FromArgb(255, 10, 20, 30);
             a.checkBox5基站重复.Checked = true;
+            string before = File.ReadAllText(Save(a.button3, "before.kml"));
             Save(a.button6, "cfg");
             Form1 b = Start();
             Open(b, xls);
@@ -389,6 +400,12 @@ namespace Tests
             Assert.Equal(2.5m, b.NormalIconScale.Value);
             Assert.Equal(a.NormalIconColorButton8.BackColor.ToArgb(), b.NormalIconColorButton8.BackColor.ToArgb());
             Assert.True(b.checkBox5基站重复.Checked);
+            Assert.Equal(before.Replace("before", "after"), File.ReadAllText(Save(b.button3, "after.kml")));
+            XDocument doc = Kml(Path.Combine(dir, "after.kml"));
+            Assert.Equal(new[] { "B", "C" }, Names(doc));
+            Assert.Equal("http://maps.google.com/mapfiles/kml/pushpin/red-pushpin.png", doc.Descendants(k + "IconStyle").First().Descendants(k + "href").Single().Value);
+            Assert.Equal("ff1e140a", doc.Descendants(k + "IconStyle").First().Element(k + "color").Value);
+            Assert.True(b.Visible);
         }
 
         [Fact]

@@ -215,6 +215,14 @@ namespace EXCEL转KML高级模式通用版本
                             {
                                 this.NormalLabelColord = this.dataGridView1[this.NormalLabelColor, n].Value.ToString();
                             }
+                            if (this.NormalLabelScalcomboBox3.Text == "无")
+                            {
+                                this.NormalLabelScald = this.NormalLabelScale.Value.ToString();
+                            }
+                            else
+                            {
+                                this.NormalLabelScald = this.dataGridView1[this.NormalLabelScal, n].Value.ToString();
+                            }
                             if (this.HighlightIconColorcomboBox9.Text == "无")
                             {
                                 this.HighlightIconColord = this.ToHexColor(this.HiglightIconColorButton.BackColor);

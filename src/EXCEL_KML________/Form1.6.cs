@@ -130,15 +130,17 @@ namespace EXCEL转KML高级模式通用版本
              HiglightIconColorButton.BackColor = Color.FromArgb(Convert.ToInt32(inifile.IniReadValue("color", HiglightIconColorButton.Name)));
              NormalLineColorButton8.BackColor = Color.FromArgb(Convert.ToInt32(inifile.IniReadValue("color", NormalLineColorButton8.Name)));
              HighLightLineColorbutton9.BackColor = Color.FromArgb(Convert.ToInt32(inifile.IniReadValue("color", HighLightLineColorbutton9.Name)));
-             // The Tag is set on the current image only so it can be split on the next line. The
-             // image is then replaced by one loaded from the startup folder's icon directory.
+             // The Tag is set on the current image so it can be split below. The image is then
+             // replaced by one loaded from the startup folder's icon directory, which gets the same Tag.
              NormalIcon.BackgroundImage.Tag=inifile.IniReadValue("normalicon", "tag");
              HiglightIcon.BackgroundImage.Tag=inifile.IniReadValue("higlighticon", "tag");
              // For a Tag ending in ".../groupA/pin.png", this loads StartupPath\图标\groupA\pin.png.
              string[] normaliconurl = NormalIcon.BackgroundImage.Tag.ToString().Split(new char[] { '/' });
              NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", normaliconurl[normaliconurl.Length - 2], normaliconurl[normaliconurl.Length - 1]));
+             NormalIcon.BackgroundImage.Tag = string.Join("/", normaliconurl);
              string[] higliticonurl = HiglightIcon.BackgroundImage.Tag.ToString().Split(new char[] { '/' });
              HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", higliticonurl[higliticonurl.Length - 2], higliticonurl[higliticonurl.Length - 1]));
+             HiglightIcon.BackgroundImage.Tag = string.Join("/", higliticonurl);
             // This count drives how many "comboxtext" entries refill every ComboBox and
             // CheckedListBox below.
             columncount=Convert.ToInt32(inifile.IniReadValue("datacolumncount","count"));
