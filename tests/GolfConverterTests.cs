@@ -81,11 +81,11 @@ namespace Tests
             return path;
         }
 
-        /// <summary>Starts the form, loads the test sheet without a dialog, picks lon/lat and the name column.</summary>
+        /// <summary>Starts the form, opens the test sheet with 打开EXCEL, picks lon/lat and the name column.</summary>
         Form1 Open(int uses = 0)
         {
             Start(uses);
-            f.openxlsbuttonclic(Xls(P("data.xls"), ("Sheet1", Rows())));
+            Run("button17", Xls(P("data.xls"), ("Sheet1", Rows())));
             Pick("LongitudeColumncomboBox1", 1);
             Pick("LatitudeColumncomboBox1", 2);
             Tick("IconNameColumns", 0);
@@ -165,6 +165,11 @@ namespace Tests
             typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(C<ListBox>("listBox1"), new object[] { EventArgs.Empty });
             Assert.Equal("121.1", grid[1, 0].Value);
+            Pick("LongitudeColumncomboBox1", 1);
+            Pick("LatitudeColumncomboBox1", 2);
+            Tick("IconNameColumns", 0);
+            Run("button3", P("second.kml"));
+            Assert.Equal(new[] { "A1", "A2" }, Names(Kml(P("second.kml"))));
             f.openxls(Xls(P("one.xls"), ("s", Rows(2))));
             Assert.Equal("122.1", grid[1, 0].Value);
             Assert.Equal("无", grid.Columns[Head.Length].HeaderText);
@@ -402,13 +407,17 @@ namespace Tests
             Open();
             string models = P("models");
             Directory.CreateDirectory(models);
+            for (int i = 1; i <= 3; i++) File.WriteAllText(Path.Combine(models, i + ".dae"), "");
             Run("button8", models);
             Assert.Equal(models, C<TextBox>("ModelSourceFoldertextBox2").Text);
             Pick("ModelColumnscomboBox1", 15);
-            DialogDriver.Run(() => { C<Button>("CreatModelButton").PerformClick(); Pump(() => File.Exists(P("model.kml")) && C<Button>("CreatModelButton").Enabled); }, P("model.kml"));
-            XDocument model = XDocument.Load(P("model.kml"));
-            Assert.Equal(new[] { "A1模型", "A2模型", "A3模型" }, model.Descendants().Where(e => e.Name.LocalName == "Placemark").Select(p => p.Elements().First(e => e.Name.LocalName == "name").Value));
-            Assert.Contains("2.dae", model.ToString());
+            foreach (string run in new[] { "model.kml", "again.kml" })
+            {
+                DialogDriver.Run(() => { C<Button>("CreatModelButton").PerformClick(); Pump(() => File.Exists(P(run)) && C<Button>("CreatModelButton").Enabled); }, P(run));
+                XDocument model = XDocument.Load(P(run));
+                Assert.Equal(new[] { "A1模型", "A2模型", "A3模型" }, model.Descendants().Where(e => e.Name.LocalName == "Placemark").Select(p => p.Elements().First(e => e.Name.LocalName == "name").Value));
+                Assert.Equal(Directory.GetFiles(models).OrderBy(m => m), model.Descendants().Where(e => e.Name.LocalName == "href").Select(h => h.Value));
+            }
         }
     }
 }

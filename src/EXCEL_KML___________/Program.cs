@@ -203,6 +203,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // Reloads the same workbook, taking the sheet at the position double-clicked in the
             // list.
             GetDataFromExcelWithAppointSheetName(filename, listBox1.SelectedIndex);
+            ((DataTable)dataGridView1.DataSource).Columns.Add("无");//添加空白列
         }
 
         public string creatpointname(int hang)//用来制作钉子名字的，支持多列的复合命名

@@ -438,6 +438,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                                            kmldata = "";
 
                                            IconSyle = "";
+                                           modelcollection = "";
 
                                            plackname = "";
 
@@ -478,16 +479,15 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
                                                    // In shared mode every placemark points at the
                                                    // single .dae file chosen in button9. Otherwise the
-                                                   // model path is the source folder plus the file name
-                                                   // taken from the row. For example, folder C:\m and
-                                                   // cell a.dae give C:\m\a.dae.
+                                                   // model path is the source folder joined with the
+                                                   // file name taken from the row.
                                                    if (isShare3dModel)
                                                    {
                                                        modelforldertemp = ShareModePathtextBox2.Text;
                                                    }
                                                    else
                                                    {
-                                                       modelforldertemp = modelforlder + "\\" + dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value.ToString();
+                                                       modelforldertemp = Path.Combine(modelforlder, dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value.ToString());
                                                    }
 
                                                    plackname = creatpointname(i);
@@ -758,105 +758,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 filename = openFileDialog1.FileName;
-                GetDataFromExcelWithAppointSheetName(filename);
-                ((DataTable)dataGridView1.DataSource).Columns.Add("无");
-
-
-                NormalIconScalcomboBox6.Items.Clear();
-                NormalIconColorcomboBox7.Items.Clear();
-                NormalIconHrefcomboBox5.Items.Clear();
-
-                NormalLabelColorcomboBox1.Items.Clear();
-                NormalLabelScalcomboBox3.Items.Clear();
-
-                NormalLineColorcomboBox13.Items.Clear();
-                NormalLineColorcomboBox13.Items.Clear();
-                NormalLineScalecomboBox12.Items.Clear();
-
-                HighlightIconColorcomboBox9.Items.Clear();
-                HighlightIconHrefcomboBox4.Items.Clear();
-                HighlightIconScalecomboBox8.Items.Clear();
-
-                HighlightLabelColorcomboBox11.Items.Clear();
-                HighlightLabelScalecomboBox10.Items.Clear();
-
-                HighlightLineColorcomboBox15.Items.Clear();
-                HightlightLineScalecomboBox14.Items.Clear();
-
+                openxlsbuttonclic(filename);
                 targetexcelnamecomboBox1.Items.Clear();
-                LatitudeColumncomboBox1.Items.Clear();
-                LongitudeColumncomboBox1.Items.Clear();
-                LatitudeColumncomboBox2.Items.Clear();
-                LongitudeColumncomboBox2.Items.Clear();
-                IconNameColumns.Items.Clear();
-                IconInnerTextColumns.Items.Clear(); IconInnerImageColumns.Items.Clear();
-
-                ModelColumnscomboBox1.Items.Clear();
-
-                // Every list gets the headers in grid order, so a SelectedIndex in any of these
-                // controls equals the grid column index.
                 for (int i = 0; i < dataGridView1.Columns.Count; i++)
                 {
-                    // DatagridViewHeadText is appended to, not cleared, so opening a second file
-                    // adds its headers after the earlier ones.
-                    DatagridViewHeadText.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    NormalIconScalcomboBox6.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    NormalIconColorcomboBox7.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    NormalIconHrefcomboBox5.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    NormalLabelColorcomboBox1.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    NormalLabelScalcomboBox3.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    NormalLineColorcomboBox13.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    NormalLineScalecomboBox12.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    HighlightIconColorcomboBox9.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    HighlightIconHrefcomboBox4.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    HighlightIconScalecomboBox8.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    HighlightLabelColorcomboBox11.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    HighlightLabelScalecomboBox10.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    HighlightLineColorcomboBox15.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    HightlightLineScalecomboBox14.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
                     targetexcelnamecomboBox1.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    LatitudeColumncomboBox1.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    LongitudeColumncomboBox1.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    LatitudeColumncomboBox2.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    LongitudeColumncomboBox2.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    IconNameColumns.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    IconInnerTextColumns.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-                    IconInnerImageColumns.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
-
-                    ModelColumnscomboBox1.Items.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
                 }
-                // Count-1 is the "无" column added above.
-                LatitudeColumncomboBox1.SelectedIndex = dataGridView1.Columns.Count - 1;
-                LongitudeColumncomboBox1.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-                NormalIconColorcomboBox7.SelectedIndex = dataGridView1.Columns.Count - 1;
-                NormalIconHrefcomboBox5.SelectedIndex = dataGridView1.Columns.Count - 1;
-                NormalIconScalcomboBox6.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-                NormalLabelColorcomboBox1.SelectedIndex = dataGridView1.Columns.Count - 1;
-                NormalLabelScalcomboBox3.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-                HighlightIconColorcomboBox9.SelectedIndex = dataGridView1.Columns.Count - 1;
-                HighlightIconHrefcomboBox4.SelectedIndex = dataGridView1.Columns.Count - 1;
-                HighlightIconScalecomboBox8.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-
-                HighlightLabelColorcomboBox11.SelectedIndex = dataGridView1.Columns.Count - 1;
-                HighlightLabelScalecomboBox10.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-                NormalLineColorcomboBox13.SelectedIndex = dataGridView1.Columns.Count - 1;
-                NormalLineScalecomboBox12.SelectedIndex = dataGridView1.Columns.Count - 1;
-
-                HighlightLineColorcomboBox15.SelectedIndex = dataGridView1.Columns.Count - 1;
-                HightlightLineScalecomboBox14.SelectedIndex = dataGridView1.Columns.Count - 1;
-                ModelColumnscomboBox1.SelectedIndex = dataGridView1.Columns.Count - 1;
-                isXlsFileOpen = true;
             }
         }
         private void NormalLineColorButton8_Click(object sender, EventArgs e)
