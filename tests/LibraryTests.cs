@@ -103,14 +103,19 @@ namespace Tests
             var grid = new DataGridView();
             grid.Columns.Add("name", "名称");
             grid.Columns.Add("lon", "经度");
+            grid.Columns[1].CellTemplate.ValueType = typeof(string);
             grid.Rows.Add("P1", "120.1");
+            grid.Rows.Add("P2", null);
             Assert.True(new KML转换类().ExportDataGridview(grid, false));
             s = Shown();
             Assert.Equal(new[] { "名称", "经度" }, Row(s, 1, 2));
             Assert.Equal(new[] { "P1", "120.1" }, Row(s, 2, 2));
+            Assert.Equal(new[] { "P2", "" }, Row(s, 3, 2));
             Assert.False(new KML转换类().ExportDataGridview(new DataGridView { AllowUserToAddRows = false }, false));
 
+            int running = Excel.Application.Running.Count;
             var km = new KML转换类();
+            Assert.Equal(running, Excel.Application.Running.Count);
             km.pointtoexcel(1, "P1", "120.1", "30.1", "5");
             km.pointtoexcel(2, "P2", "120.2", "30.2", "0");
             s = Shown();
@@ -123,6 +128,7 @@ namespace Tests
             var km = new KML转换类();
             string points = km.kmlpointtomif(Points);
             Assert.Equal("Point 120.1 30.1|    Symbol (35,0,12)|Point 120.2 30.2|    Symbol (35,0,12)|Point 120.3 30.3|    Symbol (35,0,12)|", points.Replace(Environment.NewLine, "|"));
+            Assert.Equal("", km.kmlpointtomif(Lines));
 
             string lines = new KML转换类().kmllinetomif(Lines).Replace(Environment.NewLine, "|");
             Assert.StartsWith(km.miffilehead.Replace(Environment.NewLine, "|"), lines);
@@ -149,8 +155,10 @@ namespace Tests
             Assert.Equal(1, cn.ReturnSqlResultCount("select * from 经纬度数据 where 序号=2 and 名称='P2' and 高程='0' and 描述文本='no'"));
             Assert.Equal(1, cn.ReturnSqlResultCount("select * from 经纬度数据 where 序号=4 and 名称='P4' and 高程='7'"));
 
+            int running = Excel.Application.Running.Count;
             km.kmllinetoaccess(Lines, db);
             km.kmllinearringtoaccess(Rings, db);
+            Assert.Equal(running, Excel.Application.Running.Count);
             Assert.Equal(2, cn.ReturnSqlResultCount("select * from 线数据"));
             Assert.Equal(1, cn.ReturnSqlResultCount("select * from 线数据 where 线名称='L2' and 描述文本='it''s L2' and 坐标集 like '%121.1,31.1,0 121.2,31.2,0%'"));
             Assert.Equal(1, cn.ReturnSqlResultCount("select * from 面数据 where 面名称='R1' and 描述文本='无' and 坐标集 like '%120.2,30.2,0 120.1,30.1,0%'"));
@@ -164,8 +172,8 @@ namespace Tests
         public void GeometryConversionsAndCounts()
         {
             var km = new KML转换类();
-            string all = Kml(Pt("P", "1,2,0"), Geo("LineString", "L", "1,2,0 3,4,0"), Geo("LinearRing", "R", "1,2,0 3,4,0 1,2,0"), Geo("LinearRing", "R2", "1,2,0 3,4,0 1,2,0"));
-            Assert.Equal(new[] { 1, 1, 2 }, new[] { km.numberofpoint(all), km.numberofline(all), km.numberoflinearring(all) });
+            string all = Kml(Pt("P", "1,2,0"), Pt("Q", "3,4,0"), Geo("LineString", "L", "1,2,0 3,4,0"), Geo("LinearRing", "R", "1,2,0 3,4,0 1,2,0"), Geo("LinearRing", "R2", "1,2,0 3,4,0 1,2,0"));
+            Assert.Equal(new[] { 2, 1, 2 }, new[] { km.numberofpoint(all), km.numberofline(all), km.numberoflinearring(all) });
 
             Assert.Equal(new[] { "120.1,30.1,0 120.2,30.2,0 120.3,30.3,0" }, Coords(new KML转换类().kmlpointtoline(Points), "LineString"));
             Assert.Equal(new[] { "120.1,30.1,5 120.2,30.2 120.3,30.3,0 120.1,30.1,5" }, Coords(new KML转换类().kmlpointtoLinearRing(Points), "LinearRing"));
@@ -178,6 +186,11 @@ namespace Tests
             string rings = Kml(Geo("LinearRing", "R1", "1,1,0 2,1,0 2,2,0 1,1,0"), Pt("P", "5,5,0"), Geo("LinearRing", "R2", "3,3,0 4,3,0 3,3,0"));
             Assert.Equal(new[] { "1,1,0 2,1,0", "2,1,0 2,2,0", "2,2,0 1,1,0", "3,3,0 4,3,0", "4,3,0 3,3,0" }, Coords(new KML转换类().kmllinearringtomanylines(rings), "LineString"));
             Assert.Equal(new[] { "1,1,0", "2,1,0", "2,2,0", "3,3,0", "4,3,0" }, Coords(Doc(new KML转换类().kmllinearringtopoint(rings)), "Point"));
+
+            // a second call on the same instance gives what the first gave
+            foreach (var f in new Func<string, string>[] { km.kmlpointtoline, km.kmlpointtoLinearRing, km.kmlpointtomanyline, km.kmlpointtomanylinenohead, km.kmllinetopoint,
+                km.kmllinearringtopoint, km.kmlpointtomif, km.kmllinetomif, km.kmllinearringtomif, s => km.kmlpointto3D(s, "m.dae") })
+                Assert.Equal(f(all), f(all));
         }
 
         [Fact]
@@ -219,6 +232,13 @@ namespace Tests
                     ArrayList urls = new KML转换类().getkmllinepointtoelevationurlarray(line, "3");
                     Assert.Equal(new[] { server.Url + "maps/api/elevation/xml?path=30.1,120.1|30.2,120.2&samples=3&sensor=true",
                         server.Url + "maps/api/elevation/xml?path=30.2,120.2|30.1,120.3&samples=3&sensor=true" }, urls.Cast<string>());
+                    // the same instance again: each call builds only its own URLs and leaves earlier results as they were
+                    var same = new KML转换类();
+                    ArrayList first = same.getkmllinepointtoelevationurlarray(line, "3");
+                    same.getkmllinepointtoelevationurl(line, "5");
+                    Assert.Equal(url, same.getkmllinepointtoelevationurl(line, "5"));
+                    Assert.Equal(urls.Cast<string>(), first.Cast<string>());
+                    Assert.Equal(urls.Cast<string>(), same.getkmllinepointtoelevationurlarray(line, "3").Cast<string>());
                     ArrayList three = new KML转换类().getelevationfromurltoarray(urls[0].ToString());
                     Assert.Equal(3, three.Count);
                     Assert.StartsWith("120.1500000,30.1500000,", three[1].ToString());
@@ -231,6 +251,12 @@ namespace Tests
                     km.getlineelevationtopointtokmlline(urls);
                     string path = string.Join(" ", Coords(km.getlineelevationtopointtokmlline(urls), "LineString").Single().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
                     Assert.Equal(string.Join(" ", five.Cast<string>()), path);
+                    // after runs over both segments, a run over the second alone holds only its three points
+                    same.getelevationfromurltokml(url); same.getlineelevation(urls); same.getlineelevationtopointtokml(urls);
+                    ArrayList second = new ArrayList { urls[1] };
+                    Assert.Equal(new[] { 3, 3, 3, 3, 3 }, new[] { same.getelevationfromurltoarray(urls[1].ToString()).Count, same.getlineelevation(second).Count,
+                        Coords(same.getlineelevationtopointtokml(second), "Point").Length, Coords(same.getelevationfromurltokml(urls[1].ToString()), "Point").Length,
+                        Coords(same.getlineelevationtopointtokmlline(second), "LineString").Single().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Length });
                 }
                 finally { Environment.SetEnvironmentVariable("KML_ELEVATION_URL", null); }
             }
@@ -248,7 +274,7 @@ namespace Tests
             string html = File.ReadAllText(file);
             Assert.Contains("<tr><th colspan=2>站点表</th></tr><tr bgcolor='#FF8000'><th>名称</th><th>编码</th></tr><tr><td >P1</td><td  style=\"vnd.ms-excel.numberformat: @\">0012</td></tr>", html);
 
-            Assert.Equal(new[] { "116.3000", "31.0000", "120.1530", "30.0509" }, new[] { 116.5, 30.9999, 120.25833333, 30.08583 }.Select(KML转换类.TranDegreeToDMs));
+            Assert.Equal(new[] { "116.3000", "31.0000", "120.1530", "30.0509", "-120.1530", "-31.0000" }, new[] { 116.5, 30.9999, 120.25833333, 30.08583, -120.25833333, -30.9999 }.Select(KML转换类.TranDegreeToDMs));
         }
 
         [Fact]
@@ -257,6 +283,7 @@ namespace Tests
             var d = new KML处理专家.度分秒转换();
             Assert.Equal(30.26, double.Parse(d.dmf2d("30°15′36″")), 9);
             Assert.Equal(120.5125, double.Parse(d.dmf2d("120°30'45″")), 9);
+            Assert.Equal(120.5125, double.Parse(d.dmf2d("120°30'45\"")), 9);
         }
 
         [Fact]

@@ -77,7 +77,8 @@ namespace WindowsApplication1
 "Data"+ System.Environment.NewLine ;
 
         
-        Excel.Application excel1 = new Excel.ApplicationClass();
+        // Started by pointtoexcel when first needed, so a converter alone starts no Excel.
+        Excel.Application excel1;
 
         ArrayList linearray = new ArrayList();
         public string kmlmanylinehead = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name><Style id=\"s_ylw-pushpin\"><IconStyle><scale>1.1</scale><Icon><href>http://maps.google.com/mapfiles/kml/pushpin/ylw-pushpin.png</href></Icon><hotSpot x=\"20\" y=\"2\" xunits=\"pixels\" yunits=\"pixels\"/></IconStyle><LineStyle><color>ff00ffff</color><width>3</width></LineStyle></Style><StyleMap id=\"m_ylw-pushpin\"><Pair><key>normal</key><styleUrl>#s_ylw-pushpin</styleUrl></Pair><Pair><key>highlight</key><styleUrl>#s_ylw-pushpin_hl</styleUrl></Pair></StyleMap><Style id=\"s_ylw-pushpin_hl\"><IconStyle><scale>1.3</scale><Icon><href>http://maps.google.com/mapfiles/kml/pushpin/ylw-pushpin.png</href></Icon><hotSpot x=\"20\" y=\"2\" xunits=\"pixels\" yunits=\"pixels\"/></IconStyle><LineStyle><color>ff00ffff</color><width>3</width></LineStyle></Style><Folder><name>临时位置</name><open>1</open>";
@@ -244,6 +245,9 @@ namespace WindowsApplication1
         {
             // Int16 limits the degree part to ±32767, which holds any longitude or latitude.
             Int16 db, mb, sb;
+            // The sign is kept apart, so minutes and seconds are worked out from the absolute value.
+            string sign = d < 0 ? "-" : "";
+            d = Math.Abs(d);
             db = Convert.ToInt16(Math.Truncate(d));
             d -= db;
             mb = Convert.ToInt16(Math.Truncate(d * 60));
@@ -264,7 +268,7 @@ namespace WindowsApplication1
 
             // The result is formatted as D.MMSS, with minutes and seconds each padded to two
             // digits. Example: 116.5 returns "116.3000".
-            string txtdms = db.ToString() + ".";
+            string txtdms = sign + db.ToString() + ".";
 
             if (mb < 10)
             {
@@ -310,7 +314,7 @@ namespace WindowsApplication1
                     if (gridView[j, i].ValueType == typeof(string))
                     {
                         // The apostrophe forces text storage, as in OutputExcel1.
-                        excel.Cells[i + 2, j + 1] = "'" + gridView[j, i].Value.ToString();
+                        excel.Cells[i + 2, j + 1] = "'" + Convert.ToString(gridView[j, i].Value);
                     }
                     else
                     {
@@ -486,6 +490,7 @@ namespace WindowsApplication1
         }
         public void pointtoexcel(int i,string name, string longtitude, string latitude,string atitude)
         {
+            if (excel1 == null) excel1 = new Excel.ApplicationClass();
             excel1.Visible = true;
             excel1.Cells[i, 1] = name;
             excel1.Cells[i, 2] = longtitude;
@@ -499,6 +504,7 @@ namespace WindowsApplication1
         /// <returns></returns>
         public string kmlpointtomif(string kmltext)
         {
+            mif1 = "";
             string placemarkstr;
             
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -651,6 +657,7 @@ namespace WindowsApplication1
         public string kmlpointtoline(string kmltext)
         {
             int i = 0;
+            linepointclect = "";
             Excel.Application excel1;
             excel1 = new Excel.ApplicationClass(); //这里创建一个Excel应用程序对象
             Excel.Workbook excelbook = excel1.Workbooks.Add(true);   //向Excel应用程序的工作簿Workbooks（Excel文件集合）中添加一个新建的工作薄对象
@@ -679,8 +686,6 @@ namespace WindowsApplication1
                     }
                 }
             }
-            // linepointclect is a field that is not reset, so repeated calls append to the
-            // previous path.
             string kmlline = kmlsinglelinehead + linepointclect + kmlsinglelineend;
             return kmlline;
         }
@@ -692,6 +697,7 @@ namespace WindowsApplication1
         public string kmlpointtoLinearRing(string kmltext)
         {
             int i = 0;
+            linepointclect = "";
             Excel.Application excel1;
             excel1 = new Excel.ApplicationClass(); //这里创建一个Excel应用程序对象
             Excel.Workbook excelbook = excel1.Workbooks.Add(true);   //向Excel应用程序的工作簿Workbooks（Excel文件集合）中添加一个新建的工作薄对象
@@ -735,6 +741,7 @@ namespace WindowsApplication1
         public string kmlpointtomanyline(string kmltext)
         {
             linearray.Clear();
+            lineclect = "";
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -762,7 +769,6 @@ namespace WindowsApplication1
                 // Each pair of neighbouring points becomes its own two-point line, so n points
                 // give n - 1 lines. Fewer than two points give none.
                 string start = linearray[j].ToString() + " " + linearray[j + 1].ToString();
-                // lineclect is a field that is not reset here, so lines accumulate across calls.
                 lineclect += cr.creatsimpleline("", "fff", "#m_ylw-pushpin", start);
             }
             string kmlline = kmlmanylinehead + lineclect + kmlmanylineend;
@@ -776,6 +782,7 @@ namespace WindowsApplication1
         public string kmlpointtomanylinenohead(string kmltext)
         {
             linearray.Clear();
+            lineclect = "";
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -813,6 +820,7 @@ namespace WindowsApplication1
         public string kmlpointto3D(string kmltext,string modlepath)
         {
             int i = 0;
+            modetxt = "";
             Excel.Application excel1;
             excel1 = new Excel.ApplicationClass(); //这里创建一个Excel应用程序对象
             Excel.Workbook excelbook = excel1.Workbooks.Add(true);   //向Excel应用程序的工作簿Workbooks（Excel文件集合）中添加一个新建的工作薄对象
@@ -876,7 +884,7 @@ namespace WindowsApplication1
             }
 
 
-            // The folder is always named "test". modetxt is a field that accumulates across calls.
+            // The folder is always named "test".
             modekmltxt = modekmlhead + "test</name>" + modetxt + modekmlend;
             return modekmltxt;
         }
@@ -920,6 +928,8 @@ namespace WindowsApplication1
             int j = 0;
             int i = 0;
             int kk = 1;
+            elevationurl.Clear();
+            pathlinearray = new ArrayList();
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -994,6 +1004,7 @@ namespace WindowsApplication1
             int j = 0;
             int i = 0;
             int kk = 1;
+            pathlinearray = new ArrayList();
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -1056,6 +1067,7 @@ namespace WindowsApplication1
         {
             WebClient wc1 = new WebClient();
             string xmlstr = wc1.DownloadString(url);
+            resultkml = "";
 
             Regex regex1 = new Regex("<result>(.*?)</result>", RegexOptions.Singleline);
             Regex regexlat = new Regex("<lat>(.*?)</lat>", RegexOptions.Singleline);
@@ -1088,6 +1100,7 @@ namespace WindowsApplication1
         {
             WebClient wc1 = new WebClient();
             string xmlstr = wc1.DownloadString(url);
+            temparray = new ArrayList();
             Regex regex1 = new Regex("<result>(.*?)</result>", RegexOptions.Singleline);
             Regex regexlat = new Regex("<lat>(.*?)</lat>", RegexOptions.Singleline);
             Regex regexlng = new Regex("<lng>(.*?)</lng>", RegexOptions.Singleline);
@@ -1102,8 +1115,6 @@ namespace WindowsApplication1
                 lat = elevationlat[0].Groups[1].Value.ToString();
                 lng = elevationlng[0].Groups[1].Value.ToString();
                 elevation = elevationele[0].Groups[1].Value.ToString();
-                // temparray is a field and is never cleared here, so repeated calls return a
-                // growing list that includes earlier downloads.
                 temparray.Add(lng + "," + lat + "," + elevation);
 
             }
@@ -1111,10 +1122,9 @@ namespace WindowsApplication1
         }
         public ArrayList getlineelevation(ArrayList a)
         {
+            aa = new ArrayList();
             for (int j = 0; j < a.Count; j++)
             {
-                // aa and bb are fields. Without a Clear, results from earlier calls stay in aa and
-                // suppress equal strings in later calls.
                 bb = getelevationfromurltoarray(a[j].ToString());
                 for (int i = 0; i < bb.Count; i++)
                 {
@@ -1133,6 +1143,8 @@ namespace WindowsApplication1
         }
         public string getlineelevationtopointtokml(ArrayList a)
         {
+            aa = new ArrayList();
+            elevationpointkml = "";
             for (int j = 0; j < a.Count; j++)
             {
                 bb = getelevationfromurltoarray(a[j].ToString());
@@ -1153,7 +1165,7 @@ namespace WindowsApplication1
         public string getlineelevationtopointtokmlline(ArrayList a1)
         {
             // Reset the shared dedup list and point text before this run.
-            aa.Clear();
+            aa = new ArrayList();
             elevationpointkml = elevationpointkml1 = "";
             for (int j = 0; j < a1.Count; j++)
             {
@@ -1254,6 +1266,7 @@ namespace WindowsApplication1
 
             int i = 0;
             int j = 0;
+            linetopoint = "";
 
 
             string placemarkstr;
@@ -1401,6 +1414,7 @@ namespace WindowsApplication1
         {
             int i = 0;
             int j = 0;
+            linetopoint = "";
 
             string placemarkstr;
 
@@ -1449,6 +1463,7 @@ namespace WindowsApplication1
         public string kmllinetomif(string kmltext)
         {
             int i = 0;
+            miflinetxt = "";
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -1499,6 +1514,7 @@ namespace WindowsApplication1
         public string kmllinearringtomif(string kmltext)
         {
             int i = 0;
+            miflinetxt = "";
             string placemarkstr;
 
             Regex regex = new Regex("<Placemark>(.*?)</Placemark>", RegexOptions.Singleline);
@@ -1602,6 +1618,7 @@ namespace WindowsApplication1
                 }
 
             }
+            excel1.Quit();
         }
         /// <summary>
         /// KML 面文件坐标组建成access数据库
@@ -1654,6 +1671,7 @@ namespace WindowsApplication1
                 }
 
             }
+            excel1.Quit();
         }
         /// <summary>
         /// 提取面文件坐标组建成EXCEL数据
