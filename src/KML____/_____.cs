@@ -12,7 +12,7 @@ namespace KML处理专家
             char[] array2 = new char[] { '′', '\'' };
             string[] array3 = text2.Split(array2);
             string text3 = array3[0];
-            string text4 = array3[1].Replace("″", "");
+            string text4 = array3[1].Replace("″", "").Replace("\"", "");
             // Example: "30°15′36″" gives 30 + 15/60 + 36/3600 = 30.26. Input lacking a degree or
             // minute mark throws on indexing.
             double num = Convert.ToDouble(text) + Convert.ToDouble(text3) / 60.0 + Convert.ToDouble(text4) / 3600.0;

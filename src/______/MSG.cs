@@ -17,7 +17,7 @@ namespace 谷歌地球测试
 
         public IntPtr LPARAM;
 
-        public long Time;
+        public uint Time;
 
         public POINT PT;
     }
