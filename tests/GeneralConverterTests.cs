@@ -238,15 +238,20 @@ namespace Tests
         {
             Form1 f = Start();
             Open(f, Xls("l.xls", ("线", new[] { "名称;经度;纬度;终经度;终纬度;坐标",
-                "A;120.1;30.1;120.15;30.15;120.1,30.1,0 120.2,30.2,0", "B;120.2;30.2;120.25;30.25;121,31,0 121.1,31.1,0", "C;120.3;30.3;120.35;30.35;" })));
+                "A;120.1;30.1;120.15;30.15;120.1,30.1,0 120.2,30.2,0", "B;120.2;30.2;120.25;30.25;121,0.5,0 121.1,0.6,0", "C;120.3;30.3;120.35;30.35;",
+                "D;;;120.45;30.45;", "E;120.5;30.5;;;" })));
             Pick(f.LongitudeColumncomboBox1, "经度");
             Pick(f.LatitudeColumncomboBox1, "纬度");
             Pick(f.LongitudeColumncomboBox2, "终经度");
             Pick(f.LatitudeColumncomboBox2, "终纬度");
             Pick(f.comboBox1LonLatarray, "坐标");
             Tick(f.IconNameColumns, "名称");
+            Tick(f.IconInnerTextColumns, "名称");
+            Tick(f.IconInnerTextColumns, "纬度");
+            string Text(XDocument d, int i) => Placemarks(d)[i].Element(k + "description").Value;
             DialogDriver.Run(() => Click(f.NormalLineColorButton8), "#00FF00");
 
+            // Rows with a blank start or end point give no segment; each description holds its own row.
             foreach (Button b in new[] { f.button4, f.button20 })
             {
                 XDocument doc = Kml(Save(b, b.Name + ".kml"));
@@ -254,19 +259,28 @@ namespace Tests
                 Assert.Equal(new[] { "120.1,30.1,0", "120.2,30.2,0" }, Tuples(Placemarks(doc)[0]));
                 Assert.Equal("ff00ff00", doc.Descendants(k + "Style").Single(s => (string)s.Attribute("id") == "lineshare_normal").Descendants(k + "color").Single().Value);
                 Assert.Equal("clampToGround", doc.Descendants(k + "altitudeMode").First().Value);
+                Assert.Equal(f.advertisement + (b == f.button4 ? "名称:B纬度:30.2" : ""), Text(doc, 1));
             }
             f.InSameRowradioButton2.Checked = true;
             XDocument row = Kml(Save(f.button4, "row.kml"));
             Assert.Equal(new[] { "A", "B", "C" }, Names(row));
             Assert.Equal(new[] { "120.3,30.3,0", "120.35,30.35,0" }, Tuples(Placemarks(row)[2]));
+            Assert.Equal(f.advertisement + "名称:C纬度:30.3", Text(row, 2));
+            Assert.Equal(Names(row), Names(Kml(Save(f.button20, "row20.kml"))));
             f.radioButton1isinsamexls.Checked = true;
+            f.LineHightNumbericUpdown.Value = 15;
             XDocument list = Kml(Save(f.button4, "list.kml"));
             Assert.Equal(new[] { "A", "B" }, Names(list));
-            Assert.Equal(new[] { "121,31,0", "121.1,31.1,0" }, Tuples(Placemarks(list)[1]));
+            Assert.Equal(new[] { "121,0.5,15", "121.1,0.6,15" }, Tuples(Placemarks(list)[1]));
+            Assert.Equal(f.advertisement + "名称:B纬度:30.2", Text(list, 1));
+            Assert.Equal(Text(list, 1), Text(Kml(Save(f.button20, "list20.kml")), 1));
 
             XDocument one = Kml(Save(f.button5, "one.kml"));
             Assert.Equal(new[] { "one" }, Names(one));
-            Assert.Equal(new[] { "120.1,30.1,0", "120.2,30.2,0", "120.3,30.3,0" }, Tuples(Placemarks(one)[0]));
+            Assert.Equal(new[] { "120.1,30.1,15", "120.2,30.2,15", "120.3,30.3,15", "120.5,30.5,15" }, Tuples(Placemarks(one)[0]));
+            // The degree-minute-second forms convert coordinates, never the altitude mode.
+            Find<CheckBox>(f, "checkBox5DMS").Checked = true;
+            Assert.Equal("clampToGround", Kml(Save(f.button4, "dms.kml")).Descendants(k + "altitudeMode").First().Value);
         }
 
         [Fact]

@@ -31,9 +31,11 @@ namespace EXCEL转KML高级模式通用版本
                 MessageBox.Show("限止使用此功能,注册后才能使用");
                 return;
             }
-            // The button is re-enabled only at the end of the method, so a second click cannot
-            // start another run while this one builds the file.
+            // The button is re-enabled when the method ends, also after an error, so a second
+            // click cannot start another run while this one builds the file.
             button4.Enabled = false;
+            try
+            {
             // Convert.ToInt32 throws FormatException for empty or non-numeric text.
             TablehasLonStart = Convert.ToInt32(textBox1.Text);
             // Entered row numbers are 1-based, and the loops start one lower again. An entry of 3
@@ -115,6 +117,8 @@ namespace EXCEL转KML高级模式通用版本
 
                 pointdescription = pointdescription + advertisement;
             }
+            // Each row's description starts again from this text.
+            string descriptionstart = pointdescription;
 
 
             if (isSameColumn)  //使用同一行为线的开始
@@ -125,8 +129,9 @@ namespace EXCEL转KML高级模式通用版本
                 {
 
                     // Each pair of neighbouring rows gives one segment named "row i到row i+1", so n
-                    // usable rows yield at most n - 1 placemarks.
-                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i + 1].Value.ToString().Trim() != "")//判断是否占位行
+                    // usable rows yield at most n - 1 placemarks. A row with a blank longitude or
+                    // latitude ends the line before it and starts it again after it.
+                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LongitudeColumn, i + 1].Value != null && dataGridView1[LongitudeColumn, i + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i + 1].Value.ToString().Trim() != "")//判断是否占位行
                     {
 
                         for (int k = 0; k < pointdescriptionarray.Count; k++)
@@ -171,6 +176,7 @@ namespace EXCEL转KML高级模式通用版本
                         }
                         // kmldata is overwritten on every row, while linecolcet collects all
                         // placemarks in row order.
+                        pointdescription = descriptionstart;
                         linecolcet = linecolcet + kmldata;
                     }
                 }
@@ -260,33 +266,35 @@ namespace EXCEL转KML高级模式通用版本
                             if (PTKcheckBox5.Checked)
                             {
                                 kmldata = conplacemarkname +
-                                         creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + PTKdmf2d(LineHightModed) + linemodend + PTKdmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
+                                         creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + LineHightModed + linemodend + PTKdmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
                             }
                             else
                             {
                                 if (RTKcheckBox5.Checked)
                                 {
                                     kmldata = conplacemarkname +
-                               creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + RTKdmf2d(LineHightModed) + linemodend + RTKdmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
+                               creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + LineHightModed + linemodend + RTKdmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
                                 }
                                 else
                                 {
                                     kmldata = conplacemarkname +
-                               creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + dmf2d(LineHightModed) + linemodend + dmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
+                               creatpointname(i) + condescriptiontxt + pointdescription + "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + LineHightModed + linemodend + dmf2d(dataGridView1[LonLatColumn, i].Value.ToString()) + lineplaceend;
                                 }
                             }
                         }
-                        // Every ",0" in the placemark text is replaced, not just the altitude
-                        // field. With a height of 15, "116.3,39.9,0" becomes "116.3,39.9,15", and
-                        // a ",0" inside a name or description changes too.
-                        kmldata = kmldata.Replace(",0", "," + LineHightd);
+                        // Only the zero altitude fields of the coordinates are replaced. With a
+                        // height of 15, "116.3,39.9,0" becomes "116.3,39.9,15", while "116.3,0.9,0"
+                        // keeps its latitude and names and descriptions keep their text.
+                        kmldata = kmldata.Substring(0, kmldata.LastIndexOf(linemodend)) + System.Text.RegularExpressions.Regex.Replace(kmldata.Substring(kmldata.LastIndexOf(linemodend)), ",0(?=\\s|<)", "," + LineHightd);
+                        pointdescription = descriptionstart;
                         linecolcet = linecolcet + kmldata;
                     }
 
                 }
             }//同一个EXCEL两两成线的结束
             // Each row gives one segment from its start columns to its end columns, with
-            // LineHightd as the height at both ends.
+            // LineHightd as the height at both ends. A row with a blank start or end point gives
+            // none.
             if (isSameRow)//同一列为线的开始
             {
 
@@ -294,7 +302,7 @@ namespace EXCEL转KML高级模式通用版本
                 {
 
 
-                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i].Value.ToString().Trim() != "")//判断是否占位行
+                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[endLongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[endLatitudeColumn, i].Value.ToString().Trim() != "")//判断是否占位行
                     {
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
@@ -384,18 +392,19 @@ namespace EXCEL转KML高级模式通用版本
                             }
                         }
                         // After this reset, later placemarks carry only their own row's columns,
-                        // without the text added above for unregistered copies.
-                        pointdescription = "";
+                        // after the text added above for unregistered copies.
+                        pointdescription = descriptionstart;
                         linecolcet = linecolcet + kmldata;
                     }
                 }
             }
             #region
-            // Assigned, not appended. Every placemark of this mode points at "#lineshare", and
-            // this style is built from the fixed buttons and up-downs only.
+            // Appended to the per-row styles of the other modes. Every placemark of this mode
+            // points at "#lineshare", and this style is built from the fixed buttons and up-downs
+            // only.
             if (isSameColumn)
             {
-                linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+                linestyletxt = linestyletxt + cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
             }
             #endregion
 
@@ -413,7 +422,11 @@ namespace EXCEL转KML高级模式通用版本
                     "</name>" + linestyletxt + linecolcet + "</Document></kml>");
             }
 
-            button4.Enabled = true;
+            }
+            finally
+            {
+                button4.Enabled = true;
+            }
         }
         /// <summary>
         /// Writes one polyline through every usable row to savefilename, with no dialog and no
@@ -519,6 +532,8 @@ namespace EXCEL转KML高级模式通用版本
                 return;
             }
             button5.Enabled = false;
+            try
+            {
             TablehasLonStart = Convert.ToInt32(textBox1.Text);
             LonLatStartRow = Convert.ToInt32(textBox6.Text) - 1;
             LongitudeColumn = LongitudeColumncomboBox1.SelectedIndex;
@@ -624,7 +639,11 @@ namespace EXCEL转KML高级模式通用版本
                 if (Path.GetExtension(filename) != ".kml") filename = filename + ".kml";
                 File.WriteAllText(filename, kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + linestyletxt + kmldata + "</Document></kml>");
             }
-            button5.Enabled = true;
+            }
+            finally
+            {
+                button5.Enabled = true;
+            }
         }
 
         private void Form1_Load(object sender, EventArgs e)

@@ -138,9 +138,11 @@ namespace EXCEL转KML高级模式通用版本
 
 
 
-            // The button stays disabled while the KML is built and saved, and is re-enabled at the
-            // end.
+            // The button stays disabled while the KML is built and saved, and is re-enabled when
+            // the method ends, also after an error.
             button4.Enabled = false;
+            try
+            {
 
 
             // Column and row indices below come straight from SelectedIndex. An empty selection
@@ -223,6 +225,8 @@ namespace EXCEL转KML高级模式通用版本
             {
                 description += advertisement;
             }
+            // Each row's description starts again from this text.
+            string descriptionstart = description;
 
 
 
@@ -235,9 +239,9 @@ namespace EXCEL转KML高级模式通用版本
                 for (int i = LonLatStartRow-1; i < dataGridView1.RowCount - 2; i++)
                 {
 
-                    // The start cell is tested for null, but the end row's longitude and latitude
-                    // are only tested for blank text after trimming.
-                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i + 1].Value.ToString().Trim() != "")
+                    // Both rows' longitude and latitude must be filled, so a row with a blank one
+                    // gives no segment to or from it.
+                    if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[LongitudeColumn, i + 1].Value != null && dataGridView1[LongitudeColumn, i + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, i + 1].Value.ToString().Trim() != "")
                     {
 
                         // The segment is named "start到end" from the two rows. Each KML coordinate
@@ -280,7 +284,7 @@ namespace EXCEL转KML高级模式通用版本
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
 
-                            description = "<hr>" + dataGridView1.Columns[Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + dataGridView1[Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
+                            description += "<hr>" + dataGridView1.Columns[Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + dataGridView1[Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
 
                         }
 
@@ -315,6 +319,7 @@ namespace EXCEL转KML高级模式通用版本
 
 
                         linecolcet += kmldata;
+                        description = descriptionstart;
 
 
            
@@ -331,11 +336,13 @@ namespace EXCEL转KML高级模式通用版本
                     {
 
                         // The start and end points come from different column pairs of the same
-                        // row, giving one segment per row.
+                        // row, giving one segment per row; a row with a blank point gives none.
                         if (dataGridView1[LongitudeColumn, i].Value != null 
                             && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" 
                             &&
   dataGridView1[LatitudeColumn, i].Value.ToString().Trim() != "" 
+                            && dataGridView1[endLongitudeColumn, i].Value.ToString().Trim() != ""
+                            && dataGridView1[endLatitudeColumn, i].Value.ToString().Trim() != ""
 )
                         {
 
@@ -365,14 +372,14 @@ namespace EXCEL转KML高级模式通用版本
 
 
 
-            // The shared-column and shared-row modes replace the whole style text with one style,
-            // "lineshare". Every placemark in those modes refers to it as "#lineshare".
+            // The shared-column and shared-row modes add one style, "lineshare", after the per-row
+            // styles. Every placemark in those modes refers to it as "#lineshare".
             if ((isSameColumn) || (isSameRow) )
             {
 
                 // The colours are taken from the buttons' background colours and the widths from
                 // the numeric boxes, not from grid cells.
-                linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(),
+                linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(),
                                                        NormalLineScalnumericUpDown6.Value.ToString(),
                                                        ToHexColor(HighLightLineColorbutton9.BackColor),
                                                        HighlighLineScalnumericUpDown8.Value.ToString());
@@ -403,7 +410,11 @@ namespace EXCEL转KML高级模式通用版本
 
             }
 
-            button4.Enabled = true;
+            }
+            finally
+            {
+                button4.Enabled = true;
+            }
 
         }
 
