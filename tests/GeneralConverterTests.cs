@@ -149,6 +149,11 @@ namespace Tests
             f.listBox1.SelectedIndex = 1;
             typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f.listBox1, new object[] { EventArgs.Empty });
             Assert.Equal("C", f.dataGridView1[0, 0].Value);
+            // A workbook opened by path: its own second sheet is read on double-click.
+            f.openxlsbuttonclic(Xls("path.xls", ("一", new[] { "名称", "D" }), ("二", new[] { "名称", "E" })));
+            f.listBox1.SelectedIndex = 1;
+            typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f.listBox1, new object[] { EventArgs.Empty });
+            Assert.Equal("E", f.dataGridView1[0, 0].Value);
 
             string csv = Path.Combine(dir, "a.csv");
             File.WriteAllText(csv, "名称,经度,纬度,高\nX,1,2,3\nY,4,5,6\n");
@@ -166,7 +171,7 @@ namespace Tests
             Open(f, Xls("p.xls", ("点", new[] {
                 "名称;经度;纬度;说明;图片;经度DMS;纬度DMS;经度PTK;纬度PTK;经度RTK;纬度RTK",
                 "P1;120.1;30.1;first;" + pic + ";120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000",
-                "P2;120.2;30.2;second;;120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000" })));
+                "P2;120.2;30.2;second;" + pic + ";120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000" })));
             // Longitude left at 无: the message, and no file dialog or file.
             Assert.Equal(new[] { "开什么完笑，地球这么大，经度都没有怎么定位,请设置经度及纬度所在列，其它可根据需要转换的情况设置！" }, DialogDriver.Run(() => Click(f.button3)));
             Assert.Empty(Directory.GetFiles(dir, "*.km?"));
@@ -203,7 +208,7 @@ namespace Tests
                 var inner = new MemoryStream();
                 z["files/shared.kml"].Extract(inner);
                 XDocument kmz = XDocument.Parse(System.Text.Encoding.UTF8.GetString(inner.ToArray()));
-                Assert.Contains("./files/pic.jpg", kmz.Descendants(k + "description").First().Value);
+                Assert.All(kmz.Descendants(k + "description"), d => Assert.Contains("./files/pic.jpg", d.Value));
             }
 
             // Per-point styles, with and without the highlight pair.
@@ -215,6 +220,9 @@ namespace Tests
             doc = Kml(Save(f.button3, "plain.kml"));
             Assert.Equal("#P1号塔正常", Placemarks(doc)[0].Element(k + "styleUrl").Value);
             Assert.All(doc.Descendants(k + "LabelStyle"), l => Assert.Equal("1", l.Element(k + "scale").Value));
+            // createpointreturn takes the same "无" styles from the form.
+            XElement part = XElement.Parse("<Document xmlns=\"" + k + "\">" + f.createpointreturn() + "</Document>");
+            Assert.Equal(doc.Descendants(k + "Style").Select(s => s.ToString()), part.Elements(k + "Style").Select(s => s.ToString()));
             Pick(f.NormalLabelScalcomboBox3, "纬度");
             Assert.Equal("30.2", Kml(Save(f.button3, "labels.kml")).Descendants(k + "LabelStyle").Last().Element(k + "scale").Value);
             Pick(f.NormalLabelScalcomboBox3, "无");
@@ -226,7 +234,9 @@ namespace Tests
                 box.Checked = true;
                 Pick(f.LongitudeColumncomboBox1, "经度" + form);
                 Pick(f.LatitudeColumncomboBox1, "纬度" + form);
-                double[] pt = Point(Tuples(Placemarks(Kml(Save(f.button3, form + ".kml")))[1]).Single());
+                string tuple = Tuples(Placemarks(Kml(Save(f.button3, form + ".kml")))[1]).Single();
+                Assert.Contains("<coordinates>" + tuple + "</coordinates>", f.createpointreturn());
+                double[] pt = Point(tuple);
                 Assert.Equal(120.5041667, pt[0], 6);
                 Assert.Equal(30.25, pt[1], 6);
                 box.Checked = false;
@@ -355,6 +365,9 @@ namespace Tests
             File.Move(Xls("c.xls", ("c", new[] { "名称;经度;纬度;目标", "C1;122;32;", "C2;122.1;32.1;" })), Path.Combine(xlsdir, "c.xls"));
             f.searthxlstokml(xlsdir);
             Assert.Equal(new[] { "C1", "C2" }, Names(Kml(Path.Combine(xlsdir, "c.kml"))));
+            f.listBox1.SelectedIndex = 0;
+            typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f.listBox1, new object[] { EventArgs.Empty });
+            Assert.Equal("C1", f.dataGridView1[0, 0].Value);
         }
 
         [Fact]

@@ -304,7 +304,7 @@ namespace EXCEL转KML高级模式通用版本
                         string path = this.saveFileDialog1.FileName;
                         // The ".kml" extension is added when it is missing, so the KMZ below can
                         // be derived from it with ChangeExtension.
-                        if (Path.GetExtension(path) != ".kml")
+                        if (!Path.GetExtension(path).Equals(".kml", StringComparison.OrdinalIgnoreCase))
                         {
                             path = path + ".kml";
                         }
@@ -334,8 +334,7 @@ namespace EXCEL转KML高级模式通用版本
         /// <summary>
         /// Builds line placemarks in up to three modes, which are combined when more than one flag
         /// is set. The modes are: consecutive rows in one column pair, a ready-made coordinate list
-        /// per row, or a start and end pair in the same row. The result is written to the file
-        /// chosen in the dialog.
+        /// per row, or a start and end pair in the same row. The result is written to savefilename.
         /// </summary>
         public void createlinesegmentnew(string savefilename)
         {
@@ -455,22 +454,21 @@ namespace EXCEL转KML高级模式通用版本
                     }
                 }
             }
-            // The shared "lineshare" style is built from the form controls. It replaces
-            // linestyletxt instead of appending to it.
+            // The shared "lineshare" style is built from the form controls. It is appended to
+            // linestyletxt, so the per-row styles of coordinate-list mode stay.
             if (this.isSameColumn || this.isSameRow)
             {
-                this.linestyletxt = this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
+                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
             }
-            if (this.saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                string path = this.saveFileDialog1.FileName;
-                if (Path.GetExtension(path) != ".kml")
+                string path = savefilename;
+                if (!Path.GetExtension(path).Equals(".kml", StringComparison.OrdinalIgnoreCase))
                 {
                     path = path + ".kml";
                 }
-                // The document name comes from the chosen file name. The styles are written before
+                // The document name comes from the given file name. The styles are written before
                 // the placemarks so the style ids are defined before they are used.
-                File.WriteAllText(path, this.kmlstartconname + Path.GetFileNameWithoutExtension(this.saveFileDialog1.FileName) + "</name>" + this.linestyletxt + this.linecolcet + "</Document></kml>");
+                File.WriteAllText(path, this.kmlstartconname + Path.GetFileNameWithoutExtension(savefilename) + "</name>" + this.linestyletxt + this.linecolcet + "</Document></kml>");
             }
             this.button4.Enabled = true;
         }
@@ -582,7 +580,7 @@ namespace EXCEL转KML高级模式通用版本
             }
             if (this.isSameColumn || this.isSameRow)
             {
-                this.linestyletxt = this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
+                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
             }
             // The returned text has no KML header or closing tags. A caller has to wrap it in a
             // document itself.

@@ -138,8 +138,8 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
       linestyletxt = cr.creatlinearraystyle("lineshare",ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(),
         ToHexColor(HighLightLineColorbutton9.BackColor),
         HighlighLineScalnumericUpDown8.Value.ToString());
-      // The check is case-sensitive, so a name ending in ".KML" gets ".kml" added to it.
-      if (Path.GetExtension(savefilename) != ".kml")
+      // The check ignores case, so a name ending in ".KML" keeps it.
+      if (!Path.GetExtension(savefilename).Equals(".kml", StringComparison.OrdinalIgnoreCase))
       {
         savefilename += ".kml";
       }
@@ -230,7 +230,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
       if (isSameColumn)
       {
         // This is the same chained-point segment pass as in createlinesegment, and it also uses
-        // the "lineshare" id. No lineshare style is written in this method.
+        // the "lineshare" id, whose style is written after the loop.
         for (int i = LonLatStartRow - 1; i < dataGridView1.RowCount - 2; i++)
         {
           if ((dataGridView1[LongitudeColumn, i].Value != null)
@@ -244,6 +244,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
           }
 
         }//end for
+        linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
       }
       if (isinsamexls)
       {
@@ -278,16 +279,15 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
         }//end for
       }
       //保存文件
-      if (saveFileDialog1.ShowDialog() == DialogResult.OK)
       {
-        string fptr = saveFileDialog1.FileName;
-        if (Path.GetExtension(fptr) != ".kml")
+        string fptr = savefilename;
+        if (!Path.GetExtension(fptr).Equals(".kml", StringComparison.OrdinalIgnoreCase))
         {
           fptr += ".kml";
         }
-        // The document name comes from the name chosen in the dialog, before any ".kml" is added.
+        // The document name comes from the given name, before any ".kml" is added.
         File.WriteAllText(fptr, kmlstartconname +
-          Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) +
+          Path.GetFileNameWithoutExtension(savefilename) +
           "</name>" + linestyletxt + linecolcet +
           "</Document></kml>");
       }
@@ -381,6 +381,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
           }
 
         }//end for
+        kmldata = "";
       }
       if (isinsamexls)
       {

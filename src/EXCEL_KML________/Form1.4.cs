@@ -219,9 +219,8 @@ public partial class Form1 : System.Windows.Forms.Form
             // The document name comes from the save dialog's file name, not the savefilename
             // parameter. Styles have to come before the placemarks that use them.
             this.kmldata = kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + this.IconSyle + this.kmldata + "</Document></kml>";
-            // The comparison is case-sensitive, so a name ending in ".KML" gets ".kml" added
-            // again.
-            if (Path.GetExtension(savefilename) !=".kml") { savefilename = savefilename + ".kml"; }
+            // The comparison ignores case, so a name ending in ".KML" keeps it.
+            if (!Path.GetExtension(savefilename).Equals(".kml", StringComparison.OrdinalIgnoreCase)) { savefilename = savefilename + ".kml"; }
             File.WriteAllText(savefilename, this.kmldata);
             // isok becomes true only when the file has been written; any exception above leaves it
             // false.
@@ -324,25 +323,36 @@ public partial class Form1 : System.Windows.Forms.Form
                     #region  是否显示广告
                     if (!isreg) { this.description = this.description + Environment.NewLine + advertisement; } else { if (!this.checkBox1.Checked) { this.description = this.description + Environment.NewLine + advertisement; } }
                     #endregion 
-                    // No coordinate format conversion is done here; the cell text is written as it
-                    // is.
-                    this.kmldata = this.kmldata + cadathead + creatpointinnerpicture(i) + "<br>" + this.description + cadatend + this.yyfg + yyyy + dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + qjzbsj;
+                    // The same coordinate conversion as in createpoint applies: DMS, else PTK, else
+                    // RTK, else the cell text as it is.
+                    string lon = dataGridView1[LongitudeColumn, i].Value.ToString(), lat = dataGridView1[LatitudeColumn, i].Value.ToString();
+                    if (this.checkBox5DMS.Checked) { lon = dmf2d(lon); lat = dmf2d(lat); } else if (this.PTKcheckBox5.Checked) { lon = PTKdmf2d(lon); lat = PTKdmf2d(lat); } else if (this.RTKcheckBox5.Checked) { lon = RTKdmf2d(lon); lat = RTKdmf2d(lat); }
+                    this.kmldata = this.kmldata + cadathead + creatpointinnerpicture(i) + "<br>" + this.description + cadatend + this.yyfg + yyyy + lon + "," + lat + qjzbsj;
                     // The description is reset to the advertisement instead of to empty. Every
                     // later placemark therefore starts with the advertisement text in front of its
                     // own fields.
                     this.description = advertisement;
+                    // As in createpoint, "无" takes the value from the form control, any other
+                    // choice the cell of that column in this row.
+                    if (this.NormalIconColorcomboBox7.Text == "无") { this.NormalIconColord = ToHexColor(this.NormalIconColorButton8.BackColor); } else { this.NormalIconColord = dataGridView1[NormalIconColor, i].Value.ToString(); }
+                    if (this.NormalIconScalcomboBox6.Text == "无") { this.NormalIconScald = this.NormalIconScale.Value.ToString(); } else { this.NormalIconScald = dataGridView1[NormalIconScal, i].Value.ToString(); }
+                    if (this.NormalIconHrefcomboBox5.Text == "无") { this.NormalIconHrefd = this.NormalIcon.BackgroundImage.Tag.ToString(); } else { this.NormalIconHrefd = dataGridView1[NormalIconHref, i].Value.ToString(); }
+                    if (this.NormalLabelColorcomboBox1.Text == "无") { this.NormalLabelColord = ToHexColor(this.NormalLabelColorbutton8.BackColor); } else { this.NormalLabelColord = dataGridView1[NormalLabelColor, i].Value.ToString(); }
+                    if (this.NormalLabelScalcomboBox3.Text == "无") { this.NormalLabelScald = this.NormalLabelScale.Value.ToString(); } else { this.NormalLabelScald = dataGridView1[NormalLabelScal, i].Value.ToString(); }
+                    if (this.HighlightIconColorcomboBox9.Text == "无") { this.HighlightIconColord = ToHexColor(this.HiglightIconColorButton.BackColor); } else { this.HighlightIconColord = dataGridView1[HighlightIconColor, i].Value.ToString(); }
+                    if (this.HighlightIconScalecomboBox8.Text == "无") { this.HighlightIconScaled = this.HiglightIconScal.Value.ToString(); } else { this.HighlightIconScaled = dataGridView1[HighlightIconScale, i].Value.ToString(); }
+                    if (this.HighlightIconHrefcomboBox4.Text == "无") { this.HighlightIconHrefd = this.HiglightIcon.BackgroundImage.Tag.ToString(); } else { this.HighlightIconHrefd = dataGridView1[HighlightIconHref, i].Value.ToString(); }
+                    if (this.HighlightLabelColorcomboBox11.Text == "无") { this.HighlightLabelColord = ToHexColor(this.HiglightLabelColorbutton.BackColor); } else { this.HighlightLabelColord = dataGridView1[HighlightLabelColor, i].Value.ToString(); }
+                    if (this.HighlightLabelScalecomboBox10.Text == "无") { this.HighlightLabelScaled = this.HiglightLabelScal.Value.ToString(); } else { this.HighlightLabelScaled = dataGridView1[HighlightLabelScale, i].Value.ToString(); }
                     if (!IsShareIconMode)
                     {
                         if (isHightlightMode)
                         {
-                            // In this method the styles always come from grid cells in the chosen
-                            // columns. The "无" fallback to the form controls used in createpoint
-                            // is not applied, and NormalLabelScal is read as a column index.
-                            this.IconSyle = this.IconSyle + this.creatzdyiconfrom(plackname + "号塔") + this.creatzdyplacemarkstyle(plackname + "号塔正常", dataGridView1[NormalIconColor, i].Value.ToString(), dataGridView1[NormalIconScal, i].Value.ToString(), dataGridView1[NormalIconHref, i].Value.ToString(), dataGridView1[NormalLabelColor, i].Value.ToString(), dataGridView1[NormalLabelScal, i].Value.ToString()) + this.creatzdyplacemarkstyle(plackname + "号塔高亮", dataGridView1[HighlightIconColor, i].Value.ToString(), dataGridView1[HighlightIconScale, i].Value.ToString(), dataGridView1[HighlightIconHref, i].Value.ToString(), dataGridView1[HighlightLabelColor, i].Value.ToString(), dataGridView1[HighlightLabelScale, i].Value.ToString());
+                            this.IconSyle = this.IconSyle + this.creatzdyiconfrom(plackname + "号塔") + this.creatzdyplacemarkstyle(plackname + "号塔正常", NormalIconColord, NormalIconScald, NormalIconHrefd, NormalLabelColord, NormalLabelScald) + this.creatzdyplacemarkstyle(plackname + "号塔高亮", HighlightIconColord, HighlightIconScaled, HighlightIconHrefd, HighlightLabelColord, HighlightLabelScaled);
                         }
                         else
                         {
-                            IconSyle = IconSyle + this.creatzdyplacemarkstyle(plackname + "号塔正常", dataGridView1[NormalIconColor, i].Value.ToString(), dataGridView1[NormalIconScal, i].Value.ToString(), dataGridView1[NormalIconHref, i].Value.ToString(), dataGridView1[NormalLabelColor, i].Value.ToString(), dataGridView1[NormalLabelScal, i].Value.ToString());
+                            IconSyle = IconSyle + this.creatzdyplacemarkstyle(plackname + "号塔正常", NormalIconColord, NormalIconScald, NormalIconHrefd, NormalLabelColord, NormalLabelScald);
                         }
                     }
                 }

@@ -193,7 +193,8 @@ namespace EXCEL转KML高级模式通用版本
             // that does not set its own.
             openFileDialog1.Filter = "EXCEL文件|*.xls";
 
-            // The path is used only for this load; the filename field is left as it was.
+            // The path becomes the filename field, so a double-clicked sheet is read from this workbook.
+            filename = xlsname;
             GetDataFromExcelWithAppointSheetName(xlsname);
 
 
@@ -345,7 +346,9 @@ namespace EXCEL转KML高级模式通用版本
         {
 
             // Appends the same trailing "无" column as openxlsbuttonclic, but leaves the column
-            // combo boxes, listBox1 and isXlsFileOpen untouched.
+            // combo boxes and isXlsFileOpen untouched. listBox1 now lists this workbook's sheets,
+            // so the filename field names it too.
+            filename = filepath;
             GetDataFromExcelWithAppointSheetName(filepath);
 
             ((DataTable)dataGridView1.DataSource).Columns.Add("无");
@@ -372,8 +375,7 @@ namespace EXCEL转KML高级模式通用版本
         /// <param name="e"></param>
         private void listBox1_DoubleClick(object sender, EventArgs e)
         {
-            // Reads the filename field, which only the dialog overload sets. After
-            // openxlsbuttonclic(string) it still names the workbook chosen earlier in the dialog.
+            // Reads the filename field, set by whichever call last listed a workbook's sheets.
             GetDataFromExcelWithAppointSheetName(filename, listBox1.SelectedIndex);
         }
         /// <summary>
@@ -403,10 +405,10 @@ namespace EXCEL转KML高级模式通用版本
             string subvalue = "";
             for (int i = 0; i < pointdescriptionarray.Count; i++)
             {
-                // The label is read from row TablehasLonStart - 1, column i, so TablehasLonStart
-                // must be at least 1. Convert.ToString turns an empty label cell into "", while
-                // the value cell goes through Value.ToString directly.
-                subvalue = subvalue + "<hr>" + System.Convert.ToString(dataGridView1[i, TablehasLonStart - 1].Value) + ":" + dataGridView1[System.Convert.ToInt32(pointdescriptionarray[i]), hang].Value.ToString() + "</hr>";
+                // The label is read from row TablehasLonStart - 1 of the same column as the value,
+                // so TablehasLonStart must be at least 1. Convert.ToString turns an empty label
+                // cell into "", while the value cell goes through Value.ToString directly.
+                subvalue = subvalue + "<hr>" + System.Convert.ToString(dataGridView1[System.Convert.ToInt32(pointdescriptionarray[i]), TablehasLonStart - 1].Value) + ":" + dataGridView1[System.Convert.ToInt32(pointdescriptionarray[i]), hang].Value.ToString() + "</hr>";
             }
             return subvalue;
         }
@@ -438,14 +440,12 @@ namespace EXCEL转KML高级模式通用版本
             for (int i = 0; i < pointpicturearray.Count; i++)
             {
                 string path = dataGridView1[System.Convert.ToInt32(pointpicturearray[i]), hang].Value.ToString();//这一行能访问datagrid中的任何行和列
-                // A local picture is packed only on its first occurrence. The path must be
-                // non-blank, must not start with "http:", must exist on disk, and must not already
-                // be in pics. A later row naming the same file falls to the else branch and keeps
-                // an absolute link. So with a.jpg on rows 1 and 2, row 1 gets ./files/a.jpg and
-                // row 2 gets the full path.
-                if (!pics.Contains(path) && (!path.StartsWith("http:")) && (path.Trim() != "") && System.IO.File.Exists(path))
+                // A local picture gets a relative link on every row that names it, but is added to
+                // pics only once. The path must be non-blank, must not start with "http:" and must
+                // exist on disk. So with a.jpg on rows 1 and 2, both rows get ./files/a.jpg.
+                if ((!path.StartsWith("http:")) && (path.Trim() != "") && System.IO.File.Exists(path))
                 {
-                    pics.Add(path);
+                    if (!pics.Contains(path)) pics.Add(path);
                     // The relative src uses only the file name, so it resolves only if each path
                     // collected in pics ends up in the files folder under its own name.
                     subvalue = subvalue + "<img  src=\"./files/" + System.IO.Path.GetFileName(path) + imgend;
