@@ -155,6 +155,8 @@ namespace Tests
             Open(f, csv);
             Assert.Equal("Y", f.dataGridView1[0, 1].Value);
             Assert.Equal(new[] { "名称", "经度", "纬度", "高", "无" }, f.LatitudeColumncomboBox2.Items.Cast<string>());
+            Open(f, Xls("UP.XLS", ("u", new[] { "名称;经度", "U;1" })));
+            Assert.Equal("U", f.dataGridView1[0, 0].Value);
         }
 
         [Fact]
@@ -415,7 +417,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(models, "m1.dae"), "<COLLADA/>");
             File.WriteAllText(Path.Combine(models, "m2.dae"), "<COLLADA/>");
             Form1 f = Start();
-            Open(f, Xls("m.xls", ("m", new[] { "名称;经度;纬度;模型", "P1;120.1;30.1;m1.dae", "P2;120.2;30.2;m2.dae" })));
+            Open(f, Xls("m.xls", ("m", new[] { "名称;经度;纬度;模型", "P1;120.1;30.1;m1.dae", "P2;120.2;30.2;m2.dae", "P3;120.3;30.3;" })));
             Pick(f.LongitudeColumncomboBox1, "经度");
             Pick(f.LatitudeColumncomboBox1, "纬度");
             Pick(f.ModelColumnscomboBox1, "模型");
@@ -426,7 +428,8 @@ namespace Tests
             DialogDriver.Run(() => Click(f.button9), Path.Combine(models, "m2.dae"));
             f.ShareModelcheckBox1.Checked = true;
             Save(f.CreatModelButton, "share.kml");
-            foreach (var (name, entries, hrefs) in new[] { ("mod", "m1.dae m2.dae mod.kml", "m1.dae m2.dae"), ("share", "m2.dae share.kml", "m2.dae m2.dae") })
+            // P3 has no model: skipped per row, drawn with the shared model.
+            foreach (var (name, entries, hrefs, names) in new[] { ("mod", "m1.dae m2.dae mod.kml", "m1.dae m2.dae", "P1模型 P2模型"), ("share", "m2.dae share.kml", "m2.dae m2.dae m2.dae", "P1模型 P2模型 P3模型") })
             {
                 Assert.False(File.Exists(Path.Combine(dir, name + ".kml")));
                 using (ZipFile z = ZipFile.Read(Path.Combine(dir, name + ".kmz")))

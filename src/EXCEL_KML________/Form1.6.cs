@@ -236,7 +236,7 @@ namespace EXCEL转KML高级模式通用版本
                 string ss = saveFileDialog1.FileName;
                 // The extension is appended when the user omits it, so the file always ends in
                 // ".ini".
-                if (Path.GetExtension(ss) != ".ini")
+                if (Path.GetExtension(ss).ToLower() != ".ini")
                 {
                     ss += ".ini";
                 }
@@ -356,6 +356,8 @@ namespace EXCEL转KML高级模式通用版本
                 return;
             }
             CreatModelButton.Enabled = false;
+            try
+            {
             // The row text box is 1-based and becomes a 0-based index here. The loop below starts
             // one further back, so an entry of 3 gives LonLatStartRow 2 and the first row
             // processed is index 1.
@@ -436,13 +438,13 @@ namespace EXCEL转KML高级模式通用版本
 
 
 
-                // A row is used only when its longitude cell is non-empty and its model cell is
-                // non-null. Other rows are skipped silently.
+                // A row is used only when its longitude cell is non-empty and, unless one model is
+                // shared, its model cell is non-empty. Other rows are skipped silently.
                 for (int i = LonLatStartRow - 1; i < dataGridView1.RowCount; i++)
                 {
                     if (dataGridView1[LongitudeColumn, i].Value != null)
                     {
-                        if (dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value!=null)
+                        if (dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "" && (isShare3dModel || Convert.ToString(dataGridView1[ModelColumnscomboBox1.SelectedIndex, i].Value).Trim() != ""))
                         {
 
                             // In shared mode every placemark points at the one .dae file by file
@@ -504,7 +506,7 @@ namespace EXCEL转KML高级模式通用版本
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
                    kmlfullname = saveFileDialog1.FileName;
-                    if (Path.GetExtension(kmlfullname) != ".kml")
+                    if (Path.GetExtension(kmlfullname).ToLower() != ".kml")
                     {
                         kmlfullname += ".kml";
                     }
@@ -529,8 +531,13 @@ namespace EXCEL转KML高级模式通用版本
 
                     
                 }
-                // The button is re-enabled whether or not the save dialog was confirmed.
+            }
+            finally
+            {
+                // The button is re-enabled whether or not the save dialog was confirmed, and also
+                // when a step above fails.
                 CreatModelButton.Enabled = true;
+            }
         }
         #endregion
 
@@ -841,13 +848,12 @@ namespace EXCEL转KML高级模式通用版本
                 {
                     filename = openFileDialog1.FileName;
 
-                    // The extension check is case-sensitive, so a file named ".XLS" or ".CSV"
-                    // loads neither table.
-                    if (filename.EndsWith(".xls"))
+                    // The extension check ignores case, as the folder search does.
+                    if (filename.ToLower().EndsWith(".xls"))
                     {
                         GetDataFromExcelWithAppointSheetName(filename);//读入datatable1
                     }
-                    else if(filename.EndsWith(".csv"))
+                    else if(filename.ToLower().EndsWith(".csv"))
                     {
                         GetDataSetFromCSV(Directory.GetParent(filename).ToString(), Path.GetFileName(filename));//读入datatable2
                     }
@@ -888,6 +894,7 @@ namespace EXCEL转KML高级模式通用版本
 
            // All selectors are refilled from the same headers in the same order, so a
            // SelectedIndex stands for the same grid column in each of them.
+           DatagridViewHeadText.Clear();
            for (int i = 0; i < dataGridView1.Columns.Count; i++)
            {
                 DatagridViewHeadText.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
