@@ -308,9 +308,14 @@ namespace Tests
             double[] mid = Point(wedge[11]);
             Assert.Equal(120.1 + 300 / (111195 * Math.Cos(30 * Math.PI / 180)), mid[0], 4);
             Assert.Equal(30.0, mid[1], 5);
+            // Style combos at 无: each row's style takes the outline button, width box and fill button.
+            XElement style = sectors.Descendants(k + "Style").First();
+            Assert.Equal(new[] { "ffff0000", "2", "ff008000" }, style.Descendants().Where(d => !d.HasElements).Select(d => d.Value));
 
-            // 基站重复 adds the 0° and 240° wedges; the fixed height replaces the row height.
+            // A shared style alone keeps one wedge per site.
             f.ShareIconCheckedBox.Checked = true;
+            Assert.Equal(6, Placemarks(Kml(Save(f.button19, "shared.kml"))).Count);
+            // 基站重复 adds the 0° and 240° wedges; the fixed height replaces the row height.
             f.checkBox5基站重复.Checked = true;
             f.fixedcheckBox5.Checked = true;
             f.polygonheightnumericUpDown8.Value = 50;
@@ -328,6 +333,18 @@ namespace Tests
             sectors = Kml(Save(f.button19, "dms.kml"));
             Assert.True(Point(Tuples(Placemarks(sectors)[4])[11])[1] > 30.002);
             Assert.True(Point(Tuples(Placemarks(sectors)[5])[11])[0] < 120.1);
+            wedge = Tuples(Placemarks(sectors)[4]);
+            Assert.Equal(new[] { 120.1, 30.0, 30 }, Point(wedge[0]).Select(v => Math.Round(v, 6)));
+            Assert.Equal(wedge[0], wedge[22]);
+
+            // Degree-minute mode with PTK: vertices and closing point both read as PTK.
+            Open(f, Xls("ptk.xls", ("p", new[] { "经;纬", "120:0:0E;30:0:0N", "120:6:0E;30:0:0N", "120:6:0E;30:6:0N" })));
+            Pick(f.LongitudeColumncomboBox1, "经");
+            Pick(f.LatitudeColumncomboBox1, "纬");
+            Find<CheckBox>(f, "PTKcheckBox5").Checked = f.InSameColumnradioButton.Checked = true;
+            ring = Tuples(Placemarks(Kml(Save(f.button18, "ptk.kml"))).Single());
+            Assert.Equal(new[] { 120.1, 30.1 }, Point(ring[2]).Take(2).Select(v => Math.Round(v, 6)));
+            Assert.Equal(ring[0], ring[3]);
         }
 
         [Fact]
@@ -438,7 +455,7 @@ namespace Tests
                     var kml = new MemoryStream();
                     z[name + ".kml"].Extract(kml);
                     XDocument doc = XDocument.Parse(System.Text.Encoding.UTF8.GetString(kml.ToArray()));
-                    Assert.Equal(new[] { "P1模型", "P2模型" }, Names(doc));
+                    Assert.Equal(names, string.Join(" ", Names(doc)));
                     Assert.Equal(hrefs, string.Join(" ", doc.Descendants(k + "Link").Elements(k + "href").Select(h => h.Value)));
                 }
             }

@@ -182,11 +182,20 @@ namespace EXCEL转KML高级模式通用版本
                     {
                         PolygonAltituded = dataGridView1[PolygonAltitude, i].Value.ToString();
                     }
-                  // When checkBox5DMS is checked, degree-minute cells go through dmf2d before
-                  // being written. Altitude always comes from LineHightNumbericUpdown.
+                  // When checkBox5DMS is checked, degree-minute cells go through PTKdmf2d,
+                  // RTKdmf2d or dmf2d before being written, as the closing point below does.
+                  // Altitude always comes from LineHightNumbericUpdown.
                   if (!checkBox5DMS.Checked)
                   {
                       polygoncoordnates += dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + LineHightNumbericUpdown.Value.ToString() + "\r\n";
+                  }
+                  else if (PTKcheckBox5.Checked)
+                  {
+                      polygoncoordnates += PTKdmf2d(dataGridView1[LongitudeColumn, i].Value.ToString()) + "," + PTKdmf2d(dataGridView1[LatitudeColumn, i].Value.ToString()) + "," + LineHightNumbericUpdown.Value.ToString() + "\r\n";
+                  }
+                  else if (RTKcheckBox5.Checked)
+                  {
+                      polygoncoordnates += RTKdmf2d(dataGridView1[LongitudeColumn, i].Value.ToString()) + "," + RTKdmf2d(dataGridView1[LatitudeColumn, i].Value.ToString()) + "," + LineHightNumbericUpdown.Value.ToString() + "\r\n";
                   }
                   else
                   {
@@ -224,8 +233,8 @@ namespace EXCEL转KML高级模式通用版本
         // time that value changes from one row to the next, so groups must be on consecutive rows.
         if (isSameColumAndName)
         {
-            temp1 = dataGridView1[0, 0].Value.ToString();
-            temp2 = dataGridView1[1, 0].Value.ToString();
+            temp1 = dataGridView1[0, LonLatStartRow - 1].Value.ToString();
+            temp2 = dataGridView1[1, LonLatStartRow - 1].Value.ToString();
             for (int i = LonLatStartRow - 1; i < dataGridView1.RowCount; i++)
             {
                 if (dataGridView1[LongitudeColumn, i].Value != null)
@@ -378,7 +387,7 @@ namespace EXCEL转KML高级模式通用版本
             string savename = saveFileDialog1.FileName;
             // Adds .kml when the user typed another extension or none. The document name is taken
             // from the file name without its extension.
-            if (Path.GetExtension(savename) != ".kml")
+            if (Path.GetExtension(savename).ToLower() != ".kml")
             {
                 savename += ".kml";
             }
@@ -473,7 +482,7 @@ namespace EXCEL转KML高级模式通用版本
                 coordsector = null;
                 coordsector1 = null;
                 coordsector2 = null;
-                if (dataGridView1[LatitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "")
+                if (dataGridView1[LongitudeColumn, i].Value != null && dataGridView1[LongitudeColumn, i].Value.ToString().Trim() != "")
                 {
                     for (int j = 0; j < pointdescriptionarray.Count; j++)
                     {
@@ -557,27 +566,29 @@ namespace EXCEL转KML高级模式通用版本
                     }
                     // The site point is put at both ends of the coordinate list. This makes the
                     // sector start and close at the tower, so it renders as a wedge and the ring
-                    // is closed.
-                    coordsector = dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString() + " " + coordsector+" "+ dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString();
+                    // is closed. Degree-minute cells are converted as for the arc.
+                    string site = (!checkBox5DMS.Checked ? dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() : dmf2d(dataGridView1[LongitudeColumn, i].Value.ToString()) + "," + dmf2d(dataGridView1[LatitudeColumn, i].Value.ToString())) + "," + h_default.ToString();
+                    coordsector = site + " " + coordsector + " " + site;
                     if (checkBox5基站重复.Checked)
                     {
-                        coordsector1 = dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString() + " " + coordsector1 + " " + dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString();
-                        coordsector2 = dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString() + " " + coordsector2 + " " + dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + "," + h_default.ToString();
+                        coordsector1 = site + " " + coordsector1 + " " + site;
+                        coordsector2 = site + " " + coordsector2 + " " + site;
                     }
                     // Without shared styling, each row gets its own style, with colour, width and
-                    // fill read from the chosen columns. In that case only the main sector is
-                    // output.
+                    // fill read from the chosen columns, or from the buttons and the width box where
+                    // a combo shows "无". In that case only the main sector is output.
                     if (!ShareIconCheckedBox.Checked)
                     {
-                        linestyletxt +=  creatpolygonStyle("polygonstyle" + i.ToString(), dataGridView1[PolygonOuterLineColor, i].Value.ToString(), dataGridView1[PolygonOuterLineWidth, i].Value.ToString(), dataGridView1[PolygonFillColor, i].Value.ToString());
+                        linestyletxt +=  creatpolygonStyle("polygonstyle" + i.ToString(), comboBox3PolygonOutColor.Text == @"无" ? ToHexColor(outerlinecolorbutton21.BackColor) : dataGridView1[PolygonOuterLineColor, i].Value.ToString(), comboBox5PolyonLineWidth.Text == @"无" ? outerlinescalenumericUpDown6.Value.ToString() : dataGridView1[PolygonOuterLineWidth, i].Value.ToString(), comboBox6PolorFillColor.Text == @"无" ? ToHexColor(pfillcolorbutton20.BackColor) : dataGridView1[PolygonFillColor, i].Value.ToString());
 
                         kmldata += creatpolygonplacemark(creatpointname(i), description, "polygonstyle" + i.ToString(), polygonHeightModecomboBox1.Text, coordsector);
                     }
                     else
                     {
-                        // With shared styling, all three sectors are output for each row under the
-                        // same name and description, and they all reference polygonstyleshare.
-                        kmldata += creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector) + creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector1) + creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector2);
+                        // With shared styling, the sector, and the two extra ones when
+                        // checkBox5基站重复 is checked, are output for each row under the same name
+                        // and description, and they all reference polygonstyleshare.
+                        kmldata += creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector) + (checkBox5基站重复.Checked ? creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector1) + creatpolygonplacemark(creatpointname(i), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector2) : "");
                     }
                 }
             }
@@ -591,7 +602,7 @@ namespace EXCEL转KML高级模式通用版本
                     linestyletxt = creatpolygonStyle("polygonstyleshare", ToHexColor(outerlinecolorbutton21.BackColor), outerlinescalenumericUpDown6.Value.ToString(), ToHexColor(pfillcolorbutton20.BackColor));
                 }
                 string savename = saveFileDialog1.FileName;
-                if (Path.GetExtension(savename) != ".kml")
+                if (Path.GetExtension(savename).ToLower() != ".kml")
                 {
                     savename += ".kml";
                 }
