@@ -160,6 +160,8 @@ namespace Tests
             Open(f, csv);
             Assert.Equal("Y", f.dataGridView1[0, 1].Value);
             Assert.Equal(new[] { "名称", "经度", "纬度", "高", "无" }, f.LatitudeColumncomboBox2.Items.Cast<string>());
+            Open(f, Xls("UP.XLS", ("u", new[] { "名称;经度", "U;1" })));
+            Assert.Equal("U", f.dataGridView1[0, 0].Value);
         }
 
         [Fact]
@@ -330,9 +332,14 @@ namespace Tests
             double[] mid = Point(wedge[11]);
             Assert.Equal(120.1 + 300 / (111195 * Math.Cos(30 * Math.PI / 180)), mid[0], 4);
             Assert.Equal(30.0, mid[1], 5);
+            // Style combos at 无: each row's style takes the outline button, width box and fill button.
+            XElement style = sectors.Descendants(k + "Style").First();
+            Assert.Equal(new[] { "ffff0000", "2", "ff008000" }, style.Descendants().Where(d => !d.HasElements).Select(d => d.Value));
 
-            // 基站重复 adds the 0° and 240° wedges; the fixed height replaces the row height.
+            // A shared style alone keeps one wedge per site.
             f.ShareIconCheckedBox.Checked = true;
+            Assert.Equal(6, Placemarks(Kml(Save(f.button19, "shared.kml"))).Count);
+            // 基站重复 adds the 0° and 240° wedges; the fixed height replaces the row height.
             f.checkBox5基站重复.Checked = true;
             f.fixedcheckBox5.Checked = true;
             f.polygonheightnumericUpDown8.Value = 50;
@@ -350,6 +357,18 @@ namespace Tests
             sectors = Kml(Save(f.button19, "dms.kml"));
             Assert.True(Point(Tuples(Placemarks(sectors)[4])[11])[1] > 30.002);
             Assert.True(Point(Tuples(Placemarks(sectors)[5])[11])[0] < 120.1);
+            wedge = Tuples(Placemarks(sectors)[4]);
+            Assert.Equal(new[] { 120.1, 30.0, 30 }, Point(wedge[0]).Select(v => Math.Round(v, 6)));
+            Assert.Equal(wedge[0], wedge[22]);
+
+            // Degree-minute mode with PTK: vertices and closing point both read as PTK.
+            Open(f, Xls("ptk.xls", ("p", new[] { "经;纬", "120:0:0E;30:0:0N", "120:6:0E;30:0:0N", "120:6:0E;30:6:0N" })));
+            Pick(f.LongitudeColumncomboBox1, "经");
+            Pick(f.LatitudeColumncomboBox1, "纬");
+            Find<CheckBox>(f, "PTKcheckBox5").Checked = f.InSameColumnradioButton.Checked = true;
+            ring = Tuples(Placemarks(Kml(Save(f.button18, "ptk.kml"))).Single());
+            Assert.Equal(new[] { 120.1, 30.1 }, Point(ring[2]).Take(2).Select(v => Math.Round(v, 6)));
+            Assert.Equal(ring[0], ring[3]);
         }
 
         [Fact]
@@ -442,7 +461,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(models, "m1.dae"), "<COLLADA/>");
             File.WriteAllText(Path.Combine(models, "m2.dae"), "<COLLADA/>");
             Form1 f = Start();
-            Open(f, Xls("m.xls", ("m", new[] { "名称;经度;纬度;模型", "P1;120.1;30.1;m1.dae", "P2;120.2;30.2;m2.dae" })));
+            Open(f, Xls("m.xls", ("m", new[] { "名称;经度;纬度;模型", "P1;120.1;30.1;m1.dae", "P2;120.2;30.2;m2.dae", "P3;120.3;30.3;" })));
             Pick(f.LongitudeColumncomboBox1, "经度");
             Pick(f.LatitudeColumncomboBox1, "纬度");
             Pick(f.ModelColumnscomboBox1, "模型");
@@ -453,7 +472,8 @@ namespace Tests
             DialogDriver.Run(() => Click(f.button9), Path.Combine(models, "m2.dae"));
             f.ShareModelcheckBox1.Checked = true;
             Save(f.CreatModelButton, "share.kml");
-            foreach (var (name, entries, hrefs) in new[] { ("mod", "m1.dae m2.dae mod.kml", "m1.dae m2.dae"), ("share", "m2.dae share.kml", "m2.dae m2.dae") })
+            // P3 has no model: skipped per row, drawn with the shared model.
+            foreach (var (name, entries, hrefs, names) in new[] { ("mod", "m1.dae m2.dae mod.kml", "m1.dae m2.dae", "P1模型 P2模型"), ("share", "m2.dae share.kml", "m2.dae m2.dae m2.dae", "P1模型 P2模型 P3模型") })
             {
                 Assert.False(File.Exists(Path.Combine(dir, name + ".kml")));
                 using (ZipFile z = ZipFile.Read(Path.Combine(dir, name + ".kmz")))
@@ -462,7 +482,7 @@ namespace Tests
                     var kml = new MemoryStream();
                     z[name + ".kml"].Extract(kml);
                     XDocument doc = XDocument.Parse(System.Text.Encoding.UTF8.GetString(kml.ToArray()));
-                    Assert.Equal(new[] { "P1模型", "P2模型" }, Names(doc));
+                    Assert.Equal(names, string.Join(" ", Names(doc)));
                     Assert.Equal(hrefs, string.Join(" ", doc.Descendants(k + "Link").Elements(k + "href").Select(h => h.Value)));
                 }
             }
