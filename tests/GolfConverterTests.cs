@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -106,6 +107,8 @@ namespace Tests
         static List<string> Urls(XDocument d) => d.Descendants(K + "Placemark").Select(p => (string)p.Element(K + "styleUrl")).ToList();
         static List<string> Coords(XDocument d) => d.Descendants(K + "coordinates").Select(c => c.Value.Trim()).ToList();
         static string StyleOf(XDocument d, string id, string part) => d.Descendants().Single(e => (string)e.Attribute("id") == id).Descendants(K + part).First().Value;
+        /// <summary>On this unregistered copy every description carries the advertisement once.</summary>
+        static void Advertised(XDocument d) => Assert.All(d.Descendants(K + "description"), x => Assert.Single(Regex.Matches(x.Value, Ad)));
 
         static void Pump(Func<bool> done, int ms = 20000)
         {
@@ -193,6 +196,7 @@ namespace Tests
             Assert.Equal("http://x/2.png", StyleOf(own, "A2号塔高亮", "href"));
             Assert.Contains("色:ff0000f1", own.Descendants(K + "description").First().Value);
             Assert.Contains(Ad, own.Descendants(K + "description").First().Value);
+            Assert.Equal("<hr>色:ff0000f2</hr>", f.creatdescriptiontxt(1));
 
             C<CheckBox>("ShareIconCheckedBox").Checked = true;
             Run("button3", P("shared"));
@@ -202,7 +206,9 @@ namespace Tests
 
             f.createpoint(P("direct"));
             Assert.Equal(Names(shared), Names(Kml(P("direct.kml"))));
-            Assert.Equal(3, Names(Fragment(f.createpointreturn())).Count);
+            XDocument fragment = Fragment(f.createpointreturn());
+            Assert.Equal(3, Names(fragment).Count);
+            Advertised(fragment);
 
             int files = Directory.GetFiles(dir).Length;
             Run("button3", "Cancel");
@@ -231,9 +237,12 @@ namespace Tests
 
             C<RadioButton>("radioButton1isinsamexls").Checked = true;
             LineColumns();
+            Tick("IconInnerTextColumns", 0, 3);
             Run("button4", P("coords.kml"));
             XDocument coords = Kml(P("coords.kml"));
             Assert.Equal("#linestyle1", Urls(coords)[1]);
+            Assert.Contains("名称:A2色:ff0000f2", coords.Descendants(K + "description").ElementAt(1).Value); // every checked column of its own row
+            Advertised(coords);
             Assert.Equal("ff0000f2", StyleOf(coords, "linestyle1_normal", "color"));
             Assert.Equal(Rows()[2][8], Coords(coords)[2]);
             Assert.Equal("relativeToGround", coords.Descendants(K + "altitudeMode").First().Value);
@@ -250,6 +259,9 @@ namespace Tests
             Open();
             f.createlinesegment(P("seg"));
             Assert.Equal(new[] { "A1到A2", "A2到A3" }, Names(Kml(P("seg.kml"))));
+            DialogDriver.Run(() => f.createlinesegmentnew(P("x")), P("segnew.kml"));
+            Assert.Equal(new[] { "A1到A2", "A2到A3" }, Names(Kml(P("segnew.kml"))));
+            Assert.True(C<Button>("button4").Enabled);
             C<RadioButton>("InSameRowradioButton2").Checked = true;
             Pick("LongitudeColumncomboBox2", 6);
             Pick("LatitudeColumncomboBox2", 7);
@@ -265,6 +277,7 @@ namespace Tests
             DialogDriver.Run(() => f.createlinesegmentnew(P("x.kml")), P("new.kml"));
             var descriptions = Kml(P("new.kml")).Descendants(K + "description").Select(d => d.ToString()).ToList();
             for (int i = 0; i < 3; i++) Assert.Contains("名称:A" + (i + 1), descriptions[i]); // each line describes its own row
+            Advertised(Kml(P("new.kml")));
             Assert.Equal(3, Names(Fragment(f.createlinesegmentnewreturn())).Count);
         }
 
@@ -288,8 +301,10 @@ namespace Tests
             Assert.Equal(new[] { "A1", "A2", "A3" }, Names(poly));
             Assert.Equal(Rows()[1][8], Coords(poly)[1]);
             Assert.Equal("ff0000f2", StyleOf(poly, "polygonstyle1", "PolyStyle"));
+            Advertised(poly);
             DialogDriver.Run(() => f.createpolygon(P("x")), P("poly2.kml"));
             Assert.Equal(Names(poly), Names(Kml(P("poly2.kml"))));
+            Advertised(Kml(P("poly2.kml")));
             Assert.Equal(3, Names(Fragment(f.createpolygonreturn())).Count(n => n.StartsWith("A")));
         }
 
@@ -324,6 +339,7 @@ namespace Tests
             Assert.Equal(ring[0], ring.Last());
             Assert.All(ring, c => Assert.EndsWith(",35", c));
             Assert.Equal("ff0000f2", StyleOf(sec, "polygonstyle1", "PolyStyle"));
+            Advertised(sec);
 
             C<CheckBox>("ShareIconCheckedBox").Checked = true;
             Run("pfillcolorbutton20", "#00FF00");
@@ -418,6 +434,10 @@ namespace Tests
                 Assert.Equal(new[] { "A1模型", "A2模型", "A3模型" }, model.Descendants().Where(e => e.Name.LocalName == "Placemark").Select(p => p.Elements().First(e => e.Name.LocalName == "name").Value));
                 Assert.Equal(Directory.GetFiles(models).OrderBy(m => m), model.Descendants().Where(e => e.Name.LocalName == "href").Select(h => h.Value));
             }
+            C<TextBox>("textBox6").Text = ""; // no start row: the run reports it and the program goes on
+            C<Button>("CreatModelButton").Enabled = false; // clicked through its handler, so Pump waits until the run enables it again
+            var click = typeof(Form1).GetMethod("CreatModelButton_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Single(DialogDriver.Run(() => { click.Invoke(f, new object[] { null, EventArgs.Empty }); Pump(() => C<Button>("CreatModelButton").Enabled); }));
         }
     }
 }

@@ -220,8 +220,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // placed before the placemarks that reference them by id.
             kmldata = kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + IconSyle + kmldata + "</Document></kml>";
 
-            // The extension check is case-sensitive, so "a.KML" becomes "a.KML.kml".
-            if (Path.GetExtension(savefilename) != ".kml")
+            // The extension check ignores case, so "a.KML" is kept as it is.
+            if (Path.GetExtension(savefilename).ToLower() != ".kml")
                 savefilename += ".kml";
 
             // WriteAllText overwrites any existing file at this path.
@@ -344,9 +344,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     }
 
                     kmldata += cadathead + creatpointinnerpicture(i) + "<br>" + description + cadatend + yyfg + yyyy + dataGridView1[LongitudeColumn, i].Value.ToString() + "," + dataGridView1[LatitudeColumn, i].Value.ToString() + qjzbsj;
-                    // Unlike createpoint, the next point's description starts from the
-                    // advertisement text rather than from empty.
-                    description = advertisement;
+                    // As in createpoint, the next point's description starts from empty.
+                    description = "";
 
                     //创建非共享单个点数据
                     if (!IsShareIconMode)
@@ -514,6 +513,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 description += advertisement;
             }
+            // Each row's description starts again from this text.
+            string startdescription = description;
 
 
             //若单excel格式，以列连接
@@ -545,9 +546,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     {
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
-                            // Plain assignment is used here, so only the last checked description
-                            // column is kept.
-                            description = "<hr>" + dataGridView1.Columns[Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + dataGridView1[Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
+                            // Each checked description column is appended to the row's text.
+                            description += "<hr>" + dataGridView1.Columns[Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + dataGridView1[Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
                         }
                         // Each row gets its own style id, "linestyle" plus the grid row index. The
                         // colour and width are read from that row's cells.
@@ -564,6 +564,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
                     linecolcet += kmldata;
                     }
+                    description = startdescription;
                 }
             }
 
@@ -578,11 +579,10 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             }
 
 
-            // This assignment runs after the per-row loop. When column or row mode is also on, it
-            // replaces the per-row line styles with the single "lineshare" style.
+            // The shared "lineshare" style is added after any per-row line styles built above.
             if (isSameColumn || isSameRow)
             {
-                linestyletxt = cr.creatlinearraystyle("lineshare"
+                linestyletxt += cr.creatlinearraystyle("lineshare"
                             , ToHexColor(NormalLineColorButton8.BackColor).ToString()
                             , NormalLineScalnumericUpDown6.Value.ToString()
                             , ToHexColor(HighLightLineColorbutton9.BackColor)
@@ -594,7 +594,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
 
                 string savefilename = saveFileDialog1.FileName;
-                if (Path.GetExtension(savefilename) != ".kml")
+                if (Path.GetExtension(savefilename).ToLower() != ".kml")
                     savefilename += ".kml";
 
                 File.WriteAllText(savefilename, kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + linestyletxt + linecolcet + "</Document></kml>");
@@ -690,7 +690,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             kmldata = conplacemarkname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + condescriptiontxt + description + "</description><styleUrl>#ABC</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend + locations + lineplaceend;
 
             string savefilenam = savefilename;
-            if (Path.GetExtension(savefilenam) != ".kml")
+            if (Path.GetExtension(savefilenam).ToLower() != ".kml")
                 savefilenam += ".kml";
 
              File.WriteAllText(savefilenam, kmlstartconname + Path.GetFileNameWithoutExtension(savefilenam) + "</name>" + linestyletxt + kmldata + "</Document></kml>");
@@ -785,7 +785,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 kmldata = conplacemarkname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + condescriptiontxt + description + "</description><styleUrl>#ABC</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend + locations + lineplaceend;
 
                string savefilename = saveFileDialog1.FileName;
-               if (Path.GetExtension(savefilename) != ".kml")
+               if (Path.GetExtension(savefilename).ToLower() != ".kml")
                    savefilename += ".kml";
 
                File.WriteAllText(savefilename, kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + linestyletxt + kmldata + "</Document></kml>");

@@ -72,6 +72,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 text += advertisement;
             }
+            string starttext = text;
             if (isSameColumn)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount - 2; row++)
@@ -101,14 +102,14 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         linestyletxt += creatpolygonStyle("polygonstyle" + row.ToString(), dataGridView1[PolygonOuterLineColor, row].Value.ToString(), dataGridView1[PolygonOuterLineWidth, row].Value.ToString(), dataGridView1[PolygonFillColor, row].Value.ToString());
                         kmldata = creatpolygonplacemark(creatpointname(row), text, "polygonstyle" + row.ToString(), dataGridView1[PolygonAltitude, row].Value.ToString(), dataGridView1[LonLatColumn, row].Value.ToString());
                         linecolcet += kmldata;
-                        text = null;
+                        text = starttext;
                     }
                 }
             }
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string fileName = saveFileDialog1.FileName;
-                if (System.IO.Path.GetExtension(fileName) != ".kml")
+                if (System.IO.Path.GetExtension(fileName).ToLower() != ".kml")
                 {
                     fileName += ".kml";
                 }
@@ -187,6 +188,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 text += advertisement;
             }
+            string starttext = text;
             if (checkBox5基站扇区.Checked)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount; row++)
@@ -209,11 +211,11 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             System.Convert.ToDouble(dataGridView1[h, row].Value.ToString()));
                         if (!fixedcheckBox5.Checked)
                         {
-                            coordsector = coordsector.Replace(",0", "," + dataGridView1[h, row].Value.ToString());
+                            coordsector = (coordsector + " ").Replace(",0 ", "," + dataGridView1[h, row].Value.ToString() + " ").TrimEnd();
                         }
                         else
                         {
-                            coordsector = coordsector.Replace(",0", "," + polygonheightnumericUpDown8.Value.ToString());
+                            coordsector = (coordsector + " ").Replace(",0 ", "," + polygonheightnumericUpDown8.Value.ToString() + " ").TrimEnd();
                         }
                         string center = dataGridView1[LongitudeColumn, row].Value.ToString() + "," + dataGridView1[LatitudeColumn, row].Value.ToString() + "," + dataGridView1[h, row].Value.ToString();
                         coordsector = center + " " + coordsector;
@@ -227,7 +229,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         {
                             kmldata += creatpolygonplacemark(creatpointname(row), text, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector);
                         }
-                        text = null;
+                        text = starttext;
                         coordsector = null;
                     }
                 }
@@ -235,7 +237,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string fileName = saveFileDialog1.FileName;
-                if (System.IO.Path.GetExtension(fileName) != ".kml")
+                if (System.IO.Path.GetExtension(fileName).ToLower() != ".kml")
                 {
                     fileName += ".kml";
                 }

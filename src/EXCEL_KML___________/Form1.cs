@@ -79,6 +79,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 {
                     description += advertisement;
                 }
+                String startdescription = description;
                 if (isSameColumn)
                 {
                     // The bound stops at RowCount - 2 because each segment reads row i + 1 as its
@@ -136,9 +137,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             }
                         }
                         // The reset runs for every row, including skipped ones, and sets the
-                        // description back to the advertisement text even when isreg is true,
-                        // where the first row started from an empty string.
-                        description = advertisement;
+                        // description back to the text the first row started from.
+                        description = startdescription;
                     }
       }
 
@@ -165,15 +165,14 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     }
                 }
 
-                // Assigning here replaces linestyletxt instead of appending to it, so when
-                // isinsamexls also ran, the per-row "linestyle" definitions built above are
-                // dropped and only "lineshare" is returned.
+                // The shared style is appended, so per-row "linestyle" definitions built above are
+                // kept.
                 if (isSameColumn || isSameRow)
                 {
                     // Every LineString placemark written in the two modes above refers to
                     // "#lineshare", so this shared style must exist in the output whenever either
                     // mode produced segments.
-                    linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+                    linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
                 }
 
              
@@ -289,9 +288,9 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // is valid and simply has no placemarks.
             linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
 
-            // The extension comparison is case-sensitive, so a name ending in ".KML" gets a second
-            // ".kml" appended.
-            if (Path.GetExtension(savefilename) != ".kml")
+            // The extension comparison ignores case, so a name ending in ".KML" gets no second
+            // ".kml".
+            if (Path.GetExtension(savefilename).ToLower() != ".kml")
             {
                 savefilename += ".kml";
             }
@@ -377,6 +376,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 description += advertisement;
             }
+            String startdescription = description;
             if (isSameColumn)
             {
                 // As in the line methods, row i + 1 is the segment end, so the loop stops one row
@@ -423,11 +423,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             kmldata = creatpolygonplacemark(creatpointname(i), description,"polygonstyle" + i.ToString(),
                                 dataGridView1[PolygonAltitude, i].Value.ToString(), dataGridView1[LonLatColumn, i].Value.ToString());
                             linecolcet += kmldata;
-                            // The description is cleared to null after each polygon, so later rows
-                            // start only from their own checked columns and no longer carry the
-                            // advertisement text; appending to null in C# gives just the appended
-                            // text.
-                            description = null;
+                            // The description goes back to the text the first row started from.
+                            description = startdescription;
                         }
                     }
                 }
@@ -437,7 +434,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 string filename = saveFileDialog1.FileName;
-                if (Path.GetExtension(filename) != ".kml")
+                if (Path.GetExtension(filename).ToLower() != ".kml")
                 {
                     filename += ".kml";
                 }
@@ -517,6 +514,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 description += advertisement;
             }
+            String startdescription = description;
             if (isSameColumn)
             {
                 for (int i = LonLatStartRow - 1; i < dataGridView1.RowCount - 2; i++)
@@ -561,10 +559,9 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             // returned.
                             kmldata += creatpolygonplacemark(creatpointname(i), description , "polygonstyle" + i.ToString(),
                                 dataGridView1[PolygonAltitude, i].Value.ToString(), dataGridView1[LonLatColumn, i].Value.ToString());
-                            // After each polygon the description restarts from the advertisement
-                            // text, even when isreg is true, where the first row started from an
-                            // empty string.
-                            description = advertisement;
+                            // After each polygon the description restarts from the text the first
+                            // row started from.
+                            description = startdescription;
                         }
                     }
                 }

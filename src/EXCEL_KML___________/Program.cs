@@ -215,7 +215,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             for (int i = 0; i < pointnamearray.Count; i++)
             {
                 //错误集中地：System.Convert.ToInt32()强制转换当参数为空时会出现空指针异常
-                namecache += dataGridView1[System.Convert.ToInt32(pointnamearray[i]), hang].Value.ToString();//制作钉子名称
+                namecache += System.Security.SecurityElement.Escape(dataGridView1[System.Convert.ToInt32(pointnamearray[i]), hang].Value.ToString());//制作钉子名称
             }
             return namecache;
         }
@@ -244,7 +244,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 // text.
                 desstxt +=
                    "<hr>" +
-                   dataGridView1[i, TablehasLonStart - 1] +
+                   dataGridView1.Columns[System.Convert.ToInt32(pointdescriptionarray[i])].HeaderCell.Value.ToString() +
                    ":" +
                    dataGridView1[System.Convert.ToInt32(pointdescriptionarray[i]), hang].Value.ToString() + "</hr>";
 
@@ -574,8 +574,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     "</name>"
                     + IconSyle + kmldata + "</Document></kml>";
                 string savepath = saveFileDialog1.FileName;
-                // The comparison is case-sensitive, so "a.KML" is saved as "a.KML.kml".
-                if (System.IO.Path.GetExtension(savepath) != ".kml")
+                // The comparison ignores case, so "a.KML" is saved as it is.
+                if (System.IO.Path.GetExtension(savepath).ToLower() != ".kml")
                 {
                     savepath = savepath + ".kml";
                 }
@@ -686,6 +686,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
                 generaldes = generaldes + advertisement;
             }
+            string startdes = generaldes;
 
             #region//第二种方案也是常见的AB之间的线路，多了一个判断前面有没有高亮字样，给所有KML文档一个统一的样式noghiricon（普通非高亮）
             //这是公用线路，在这里涉及的钉子AB所在的横纵列是相同的，当这两个钉子在同一列上面时，是省去公用一个样式
@@ -713,8 +714,6 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             #endregion
 
             #region//第三种方案，同一个excel多个点之间的标注方案
-            // The same-row lines, the shared "lineshare" style and the save dialog all sit inside
-            // this branch. They run only when isinsamexls is set.
             if (isinsamexls)
             {
                 //这一块准备通用的AB列整体结合，两个主要的参数就是开始参数combox1的横纵列，针对行的了
@@ -759,9 +758,10 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
 
                     // The description is reset for each row so it does not carry into the next
-                    // line.
-                    generaldes = "";//清空单条LONLAT对应行的描述符
+                    // line; it keeps the advertisement text it started with.
+                    generaldes = startdes;//清空单条LONLAT对应行的描述符
                 }
+            }
                 #endregion
 
                 #region//第4种方案也是常见的AB之间的线路，多了一个判断前面有没有高亮字样，给所有KML文档一个统一的样式noghiricon（普通非高亮）
@@ -792,8 +792,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 {
                     // "lineshare" is the id that the same-column and same-row placemarks
                     // reference. Its colors come from the color buttons and its widths from the
-                    // numeric controls.
-                    linestyletxt = cr.creatlinearraystyle("lineshare",
+                    // numeric controls. It is added after the per-row "linestyle" styles.
+                    linestyletxt = linestyletxt + cr.creatlinearraystyle("lineshare",
                         ToHexColor(NormalLineColorButton8.BackColor).ToString(),
                         NormalLineScalnumericUpDown6.Value.ToString(),
                         ToHexColor(HighLightLineColorbutton9.BackColor),
@@ -803,8 +803,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
                     string savepath = saveFileDialog1.FileName;
-                    // As in the tower mode, only an exact lowercase ".kml" is left as it is.
-                    if (System.IO.Path.GetExtension(savepath) != ".kml")
+                    // As in the tower mode, a ".kml" extension in any case is left as it is.
+                    if (System.IO.Path.GetExtension(savepath).ToLower() != ".kml")
                     {
                         savepath = savepath + ".kml";
                     }
@@ -814,9 +814,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         kmlstartconname + System.IO.Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>"
                         + linestyletxt + linecolcet + "</Document></kml>");
                 }
-                // The button is re-enabled only inside the isinsamexls branch.
                 button4.Enabled = true;
-            }
         }
         #endregion
     }

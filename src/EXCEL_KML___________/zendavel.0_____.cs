@@ -113,13 +113,14 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
             // The icon shown in the form is loaded from the local icon folder. The Tag holds the
             // matching public URL, and that URL is what a KML href should point at. The local file
-            // name and the URL file name must stay identical.
+            // name and the URL file name must stay identical. Path.Combine puts a backslash
+            // between the parts on Windows; the Replace turns it into the URL's forward slash.
             NormalIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "ylw-pushpin.png"));
             NormalIcon.BackgroundImage.Tag = Path.Combine(
-                "http://maps.google.com/mapfiles/kml/pushpin", "ylw-pushpin.png");
+                "http://maps.google.com/mapfiles/kml/pushpin", "ylw-pushpin.png").Replace('\\', '/');
             HiglightIcon.BackgroundImage = Image.FromFile(Path.Combine(Application.StartupPath, "图标", "pushpin", "red-pushpin.png"));
             HiglightIcon.BackgroundImage.Tag = Path.Combine(
-                "http://maps.google.com/mapfiles/kml/pushpin", "red-pushpin.png");
+                "http://maps.google.com/mapfiles/kml/pushpin", "red-pushpin.png").Replace('\\', '/');
 
             // This switches off the cross-thread check for every control, so the worker thread
             // started by CreatModelButton_Click can read and write controls without an
@@ -281,11 +282,15 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         str = mini.IniReadValue("checkedlistbox", ckb.Name).Split(',');
                         for (int i = 0; i < ckb.Items.Count; i++)
                         {
-                            // Boxes are only ever checked here, never unchecked. Items that were
-                            // already checked before loading stay checked.
+                            // Items in the saved set are checked and all others unchecked, so
+                            // the loaded state matches the saved one.
                             if (str.Contains(i.ToString()))
                             {
                                 ckb.SetItemChecked(i, true);
+                            }
+                            else
+                            {
+                                ckb.SetItemChecked(i, false);
                             }
                         }
                     }
@@ -304,9 +309,9 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             {
 
                 string kmlname = saveFileDialog1.FileName;
-                // The comparison is exact and case-sensitive, so "a.INI" becomes "a.INI.ini". A
+                // The comparison ignores case, so "a.INI" is kept as it is. A
                 // name with no extension gets ".ini" added.
-                if (Path.GetExtension(kmlname) != ".ini")
+                if (Path.GetExtension(kmlname).ToLower() != ".ini")
                 {
                     kmlname = kmlname + ".ini";
                 }
@@ -393,6 +398,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // The work runs on its own thread so the form stays responsive while rows are read and
             // the save dialog is open.
             ThreadStart th = new ThreadStart(delegate()
+                                       {
+                                       try
                                        {
                                            CreatModelButton.Enabled = false;
                                            TablehasLonStart = Convert.ToInt32(textBox1.Text);
@@ -512,7 +519,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                                            {
 
                                                string kmlname = saveFileDialog1.FileName;
-                                               if (Path.GetExtension(kmlname) != ".kml")
+                                               if (Path.GetExtension(kmlname).ToLower() != ".kml")
                                                {
                                                    kmlname = kmlname + ".kml";
                                                }
@@ -524,9 +531,16 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
                                                System.IO.File.WriteAllText(kmlname, kmlcontentnext);
                                            }
-                                           // The button is only re-enabled when the body finishes
-                                           // without an exception.
                                            CreatModelButton.Enabled = true;
+                                       }
+                                       catch (Exception ex)
+                                       {
+                                           // An exception left unhandled on this thread would end
+                                           // the whole program: report it as a click on the form
+                                           // would, and make the button usable again.
+                                           MessageBox.Show(ex.Message);
+                                           CreatModelButton.Enabled = true;
+                                       }
                                        });
             // SetApartmentState must be called before Start, because it cannot be changed once the
             // thread is running.
