@@ -173,7 +173,7 @@ namespace Tests
             Open(f, Xls("p.xls", ("点", new[] {
                 "名称;经度;纬度;说明;图片;经度DMS;纬度DMS;经度PTK;纬度PTK;经度RTK;纬度RTK",
                 "P1;120.1;30.1;first;" + pic + ";120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000",
-                "P2;120.2;30.2;second;" + pic + ";120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000" })));
+                "P&2;120.2;30.2;second;" + pic + ";120°30′15″;30°15′0″;120:30:15E;30:15:0N;120.301500;30.150000" })));
             // Longitude left at 无: the message, and no file dialog or file.
             Assert.Equal(new[] { "开什么完笑，地球这么大，经度都没有怎么定位,请设置经度及纬度所在列，其它可根据需要转换的情况设置！" }, DialogDriver.Run(() => Click(f.button3)));
             Assert.Empty(Directory.GetFiles(dir, "*.km?"));
@@ -194,7 +194,7 @@ namespace Tests
             f.HighlightModeCheckedBox.Checked = true;
 
             XDocument doc = Kml(Save(f.button3, "shared.kml"));
-            Assert.Equal(new[] { "P1", "P2" }, Names(doc));
+            Assert.Equal(new[] { "P1", "P&2" }, Names(doc));
             Assert.All(doc.Descendants(k + "Placemark").Elements(k + "styleUrl"), u => Assert.Equal("#ABC", u.Value));
             Assert.Equal("120.1,30.1", Tuples(Placemarks(doc)[0]).Single());
             XElement normal = doc.Descendants(k + "Style").Single(s => (string)s.Attribute("id") == "ABC_normal");
@@ -216,7 +216,7 @@ namespace Tests
             // Per-point styles, with and without the highlight pair.
             f.ShareIconCheckedBox.Checked = false;
             doc = Kml(Save(f.button3, "each.kml"));
-            Assert.Equal("#P2号塔", Placemarks(doc)[1].Element(k + "styleUrl").Value);
+            Assert.Equal("#P&2号塔", Placemarks(doc)[1].Element(k + "styleUrl").Value);
             Assert.Equal(2, doc.Descendants(k + "StyleMap").Count());
             f.HighlightModeCheckedBox.Checked = false;
             doc = Kml(Save(f.button3, "plain.kml"));

@@ -390,8 +390,8 @@ namespace EXCEL转KML高级模式通用版本
             {
                 // Cell texts are joined in list order with no separator, so columns holding "BS"
                 // and "12" give "BS12". Each entry of pointnamearray must convert to a valid
-                // column index.
-                subvalue = subvalue + dataGridView1[System.Convert.ToInt32(pointnamearray[i]), hang].Value.ToString();
+                // column index. The text is escaped, as it goes into KML names and style ids.
+                subvalue = subvalue + System.Security.SecurityElement.Escape(dataGridView1[System.Convert.ToInt32(pointnamearray[i]), hang].Value.ToString());
             }
             return subvalue;
         }
