@@ -266,7 +266,7 @@ namespace Tests
             // Rows with a blank start or end point give no segment; each description holds its own row.
             foreach (Button b in new[] { f.button4, f.button20 })
             {
-                XDocument doc = Kml(Save(b, b.Name + ".kml"));
+                XDocument doc = Kml(Save(b, b.Name + ".KML"));
                 Assert.Equal(new[] { "A到B", "B到C" }, Names(doc));
                 Assert.Equal(new[] { "120.1,30.1,0", "120.2,30.2,0" }, Tuples(Placemarks(doc)[0]));
                 Assert.Equal("ff00ff00", doc.Descendants(k + "Style").Single(s => (string)s.Attribute("id") == "lineshare_normal").Descendants(k + "color").Single().Value);
@@ -302,7 +302,7 @@ namespace Tests
             Open(f, Xls("g.xls", ("面", new[] { "名称;经度;纬度;坐标;方向角;经度DMS;纬度DMS",
                 "G1;120.0;30.0;120,30,0 120.1,30,0 120.1,30.1,0 120,30,0;0;120°0′0″;30°0′0″",
                 "G1;120.1;30.0;;90;120°6′0″;30°0′0″", "G1;120.1;30.1;;180;120°6′0″;30°6′0″",
-                "G2;121.0;31.0;121,31,0 121.1,31,0 121,31.1,0 121,31,0;0;121°0′0″;31°0′0″", "G2;121.1;31.0;;0;121°6′0″;31°0′0″", "G2;121.1;31.1;;0;121°6′0″;31°6′0″" })));
+                "G2;121.0;31.0;121,31,0 121.1,31,0 121,31.1,0 121,31,0;0;121°0′0″;31°0′0″", "G2;121.1;31.0;;0;121°6′0″;31°0′0″", "G2;121.1;0.5;;0;121°6′0″;31°6′0″" })));
             Pick(f.LongitudeColumncomboBox1, "经度");
             Pick(f.LatitudeColumncomboBox1, "纬度");
             Pick(f.comboBox1LonLatarray, "坐标");
@@ -332,6 +332,8 @@ namespace Tests
             double[] mid = Point(wedge[11]);
             Assert.Equal(120.1 + 300 / (111195 * Math.Cos(30 * Math.PI / 180)), mid[0], 4);
             Assert.Equal(30.0, mid[1], 5);
+            // Near the equator only the altitude fields change, not a latitude starting with 0.
+            Assert.Equal(0.5, Point(Tuples(Placemarks(sectors)[5])[11])[1], 2);
             // Style combos at 无: each row's style takes the outline button, width box and fill button.
             XElement style = sectors.Descendants(k + "Style").First();
             Assert.Equal(new[] { "ffff0000", "2", "ff008000" }, style.Descendants().Where(d => !d.HasElements).Select(d => d.Value));
@@ -346,6 +348,7 @@ namespace Tests
             sectors = Kml(Save(f.button19, "three.kml"));
             Assert.Equal(18, Placemarks(sectors).Count);
             Assert.Equal(50, Point(Tuples(Placemarks(sectors)[3])[11])[2]);
+            Assert.Equal(0.5, Point(Tuples(Placemarks(sectors)[17])[11])[1], 2);
             Assert.True(Point(Tuples(Placemarks(sectors)[4])[11])[1] > 30.002);
             double[] sw = Point(Tuples(Placemarks(sectors)[5])[11]);
             Assert.True(sw[0] < 120.1 && sw[1] < 30.0);

@@ -415,9 +415,9 @@ namespace EXCEL转KML高级模式通用版本
             {
                 string filename = saveFileDialog1.FileName;
 
-                // The comparison is case-sensitive, so "a.KML" is saved as "a.KML.kml". The
-                // document name comes from the dialog's file name without its extension.
-                if (Path.GetExtension(filename) != ".kml") filename = filename + ".kml";
+                // The comparison ignores case, so "a.KML" is saved as it is. The document name
+                // comes from the dialog's file name without its extension.
+                if (Path.GetExtension(filename).ToLower() != ".kml") filename = filename + ".kml";
                 File.WriteAllText(filename, kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) +
                     "</name>" + linestyletxt + linecolcet + "</Document></kml>");
             }
@@ -514,7 +514,7 @@ namespace EXCEL转KML高级模式通用版本
             }
             linestyletxt = cr.creatlinearraystyle("ABC", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
             kmldata = conplacemarkname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + condescriptiontxt + pointdescription + "</description><styleUrl>#ABC</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend + lineplace + lineplaceend;
-            if (Path.GetExtension(savefilename) != ".kml") savefilename = savefilename + ".kml";
+            if (Path.GetExtension(savefilename).ToLower() != ".kml") savefilename = savefilename + ".kml";
             File.WriteAllText(savefilename, kmlstartconname + Path.GetFileNameWithoutExtension(savefilename) +
                 "</name>" + linestyletxt + kmldata + "</Document></kml>");
         }
@@ -636,7 +636,7 @@ namespace EXCEL转KML高级模式通用版本
                 kmldata = conplacemarkname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + condescriptiontxt + pointdescription + "</description><styleUrl>#ABC</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend + lineplace + lineplaceend;
                 string filename = saveFileDialog1.FileName;
 
-                if (Path.GetExtension(filename) != ".kml") filename = filename + ".kml";
+                if (Path.GetExtension(filename).ToLower() != ".kml") filename = filename + ".kml";
                 File.WriteAllText(filename, kmlstartconname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + linestyletxt + kmldata + "</Document></kml>");
             }
             }

@@ -543,25 +543,26 @@ namespace EXCEL转KML高级模式通用版本
                         }
                     }
                     
-                    // Each ",0" in the generated coordinates is rewritten to an altitude. That
+                    // Each ",0" altitude field of the generated coordinates is rewritten to an
+                    // altitude, while a longitude or latitude starting with 0 is kept. That
                     // altitude is the row height, or the fixed value from
                     // polygonheightnumericUpDown8 when fixedcheckBox5 is checked.
                     if (!fixedcheckBox5.Checked)
                     {
-                        coordsector = coordsector.Replace(",0", "," + h_default.ToString());
+                        coordsector = (coordsector + " ").Replace(",0 ", "," + h_default.ToString() + " ").TrimEnd();
                         if (checkBox5基站重复.Checked)
                         {
-                            coordsector1 = coordsector1.Replace(",0", "," + h_default.ToString());
-                            coordsector2 = coordsector2.Replace(",0", "," + h_default.ToString());
+                            coordsector1 = (coordsector1 + " ").Replace(",0 ", "," + h_default.ToString() + " ").TrimEnd();
+                            coordsector2 = (coordsector2 + " ").Replace(",0 ", "," + h_default.ToString() + " ").TrimEnd();
                         }
                     }
                     else
                     {
-                        coordsector = coordsector.Replace(",0", "," + polygonheightnumericUpDown8.Value.ToString());
+                        coordsector = (coordsector + " ").Replace(",0 ", "," + polygonheightnumericUpDown8.Value.ToString() + " ").TrimEnd();
                         if (checkBox5基站重复.Checked)
                         {
-                            coordsector1 = coordsector1.Replace(",0", "," + polygonheightnumericUpDown8.Value.ToString());
-                            coordsector2 = coordsector2.Replace(",0", "," + polygonheightnumericUpDown8.Value.ToString());
+                            coordsector1 = (coordsector1 + " ").Replace(",0 ", "," + polygonheightnumericUpDown8.Value.ToString() + " ").TrimEnd();
+                            coordsector2 = (coordsector2 + " ").Replace(",0 ", "," + polygonheightnumericUpDown8.Value.ToString() + " ").TrimEnd();
                         }
                     }
                     // The site point is put at both ends of the coordinate list. This makes the

@@ -396,8 +396,8 @@ namespace EXCEL转KML高级模式通用版本
 
                 string kmlfilename = saveFileDialog1.FileName;
 
-                // The comparison is case-sensitive, so "a.KML" becomes "a.KML.kml".
-                if (Path.GetExtension(kmlfilename) != ".kml")
+                // The comparison ignores case, so "a.KML" is kept as it is.
+                if (Path.GetExtension(kmlfilename).ToLower() != ".kml")
                 {
                     kmlfilename += ".kml";
                 }

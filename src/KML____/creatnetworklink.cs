@@ -47,9 +47,9 @@ namespace KML处理专家
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // Case-sensitive check: "map.KML" becomes "map.KML.kml", and a name with no
+                // The check ignores case: "map.KML" is kept as it is, and a name with no
                 // extension gets ".kml" added. An existing file is overwritten.
-                if (System.IO.Path.GetExtension(saveFileDialog1.FileName) != ".kml")
+                if (System.IO.Path.GetExtension(saveFileDialog1.FileName).ToLower() != ".kml")
                 {
                     string wenjianming = saveFileDialog1.FileName + ".kml";
                     File.WriteAllText(wenjianming, networklink);
