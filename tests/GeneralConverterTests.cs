@@ -307,6 +307,8 @@ namespace Tests
             Pick(f.LatitudeColumncomboBox1, "纬度");
             Pick(f.comboBox1LonLatarray, "坐标");
             Tick(f.IconNameColumns, "名称");
+            // Every placemark of an unregistered copy carries the advertisement.
+            void Ads(XDocument d) => Assert.All(Placemarks(d), p => Assert.Equal(f.advertisement, p.Element(k + "description").Value));
 
             XDocument one = Kml(Save(f.button18, "one.kml"));
             string[] ring = Tuples(Placemarks(one).Single());
@@ -316,10 +318,12 @@ namespace Tests
             XDocument named = Kml(Save(f.button18, "named.kml"));
             Assert.Equal(new[] { "G1", "G2" }, Names(named));
             Assert.All(Placemarks(named), p => Assert.Equal(3, Tuples(p).Length));
+            Ads(named);
             f.radioButton1isinsamexls.Checked = true;
             XDocument rows = Kml(Save(f.button18, "rows.kml"));
             Assert.Equal(new[] { "G1", "G2" }, Names(rows));
             Assert.Equal("121,31,0", Tuples(Placemarks(rows)[1])[0]);
+            Ads(rows);
 
             // One wedge per site: site, 21 arc points 300 m out round the azimuth, site.
             Pick(f.comboBox3方向角, "方向角");
@@ -334,6 +338,7 @@ namespace Tests
             Assert.Equal(30.0, mid[1], 5);
             // Near the equator only the altitude fields change, not a latitude starting with 0.
             Assert.Equal(0.5, Point(Tuples(Placemarks(sectors)[5])[11])[1], 2);
+            Ads(sectors);
             // Style combos at 无: each row's style takes the outline button, width box and fill button.
             XElement style = sectors.Descendants(k + "Style").First();
             Assert.Equal(new[] { "ffff0000", "2", "ff008000" }, style.Descendants().Where(d => !d.HasElements).Select(d => d.Value));

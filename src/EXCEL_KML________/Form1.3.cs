@@ -226,6 +226,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
       {
         description += advertisement;
       }
+      string startdescription = description;
 
       if (isSameColumn)
       {
@@ -270,10 +271,9 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
             kmldata = creatpolygonplacemark(creatpointname(i), description,
         "polygonstyle" + i.ToString(),dataGridView1[PolygonAltitude,i].Value.ToString(),dataGridView1[LonLatColumn,i].Value.ToString());
             linecolcet+= kmldata;
-            // Setting description to null means the next polygon starts from nothing, because
-            // string concatenation treats null as empty. Only the first polygon carries the notice
-            // for unregistered users.
-            description = null;
+            // The next polygon starts again from the text the first one started from, so every
+            // polygon of an unregistered user carries the notice.
+            description = startdescription;
           }
 
         }//end for
@@ -404,7 +404,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
             // text therefore holds the polygon styles and polygons only.
             kmldata += creatpolygonplacemark(creatpointname(i), description,
         "polygonstyle" + i.ToString(),dataGridView1[PolygonAltitude,i].Value.ToString(),dataGridView1[LonLatColumn,i].Value.ToString());
-            // Unlike createpolygon, the notice is restored for each row, so every polygon of an
+            // As in createpolygon, the notice is restored for each row, so every polygon of an
             // unregistered user carries it.
             description = isreg ? "" : advertisement;
           }

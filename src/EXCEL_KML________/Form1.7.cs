@@ -141,6 +141,7 @@ namespace EXCEL转KML高级模式通用版本
         {
             description += advertisement;
         }
+        string startdescription = description;
         // Every row with a longitude value adds one vertex to a single polygon.
         if (isSameColumn)
         {
@@ -287,7 +288,7 @@ namespace EXCEL转KML高级模式通用版本
                             kmldata =creatpolygonplacemark(temp1, description, "polygonstyleshare", PolygonAltituded, polygoncoordnates + " " + "\r\n");
                             temp1 = dataGridView1[0, i].Value.ToString();
                             linecolcet +=  kmldata;
-                            description = null;
+                            description = startdescription;
                             kmldata = null;
                             // Concatenating onto a null string gives just the appended text, so
                             // this starts the new group's list empty.
@@ -307,7 +308,7 @@ namespace EXCEL转KML高级模式通用版本
                             kmldata = creatpolygonplacemark(temp1, description, "polygonstyleshare", PolygonAltituded, polygoncoordnates + " " + "\r\n");
                             temp1 = dataGridView1[0, i].Value.ToString();
                             linecolcet +=  kmldata;
-                            description = null;
+                            description = startdescription;
                             kmldata = null;
                             polygoncoordnates = null;
                             polygoncoordnates += dmf2d(dataGridView1[LongitudeColumn, i].Value.ToString()) + "," + dmf2d(dataGridView1[LatitudeColumn, i].Value.ToString()) + "," + LineHightNumbericUpdown.Value.ToString() + "\r\n";
@@ -331,9 +332,10 @@ namespace EXCEL转KML高级模式通用版本
             {
                 if (dataGridView1[LonLatColumn, i].Value != null && dataGridView1[LonLatColumn, i].Value.ToString().Trim() != "")
                 {
-                            // The description is rebuilt for each row from the ticked description
-                            // columns. Each entry is the column header and the cell value.
-                            description = null;
+                            // The description is rebuilt for each row from the starting text and
+                            // the ticked description columns. Each entry is the column header and
+                            // the cell value.
+                            description = startdescription;
                             for (int j = 0; j < pointdescriptionarray.Count; j++)
                             {
                                 description += "<hr>" + dataGridView1.Columns[Convert.ToInt32(pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + dataGridView1[Convert.ToInt32(pointdescriptionarray[j]), i].Value.ToString() + "</hr>";
@@ -473,12 +475,13 @@ namespace EXCEL转KML高级模式通用版本
             {
                 description += advertisement;
             }
+            string startdescription = description;
             
             // The three sector strings are reset for every row, so values never carry over from
             // the previous site.
             for (int i = LonLatStartRow-1; i < dataGridView1.RowCount; i++)
             {
-                description = null;
+                description = startdescription;
                 coordsector = null;
                 coordsector1 = null;
                 coordsector2 = null;
