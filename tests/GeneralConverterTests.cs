@@ -225,6 +225,7 @@ namespace Tests
             // createpointreturn takes the same "无" styles from the form.
             XElement part = XElement.Parse("<Document xmlns=\"" + k + "\">" + f.createpointreturn() + "</Document>");
             Assert.Equal(doc.Descendants(k + "Style").Select(s => s.ToString()), part.Elements(k + "Style").Select(s => s.ToString()));
+            Assert.Equal(Placemarks(doc).Select(p => p.ToString()), part.Elements(k + "Placemark").Select(p => p.ToString()));
             Pick(f.NormalLabelScalcomboBox3, "纬度");
             Assert.Equal("30.2", Kml(Save(f.button3, "labels.kml")).Descendants(k + "LabelStyle").Last().Element(k + "scale").Value);
             Pick(f.NormalLabelScalcomboBox3, "无");
@@ -261,6 +262,9 @@ namespace Tests
             Tick(f.IconInnerTextColumns, "名称");
             Tick(f.IconInnerTextColumns, "纬度");
             string Text(XDocument d, int i) => Placemarks(d)[i].Element(k + "description").Value;
+            // createlinesegmentnew writes the file it is given; createlinesegmentnewreturn returns the placemarks' names.
+            XDocument New(string name) { f.createlinesegmentnew(Path.Combine(dir, name)); return Kml(Path.Combine(dir, name + ".kml")); }
+            string[] Returned() => Names(XDocument.Parse("<Document xmlns=\"" + k + "\">" + f.createlinesegmentnewreturn() + "</Document>"));
             DialogDriver.Run(() => Click(f.NormalLineColorButton8), "#00FF00");
 
             // Rows with a blank start or end point give no segment; each description holds its own row.
@@ -273,12 +277,16 @@ namespace Tests
                 Assert.Equal("clampToGround", doc.Descendants(k + "altitudeMode").First().Value);
                 Assert.Equal(f.advertisement + (b == f.button4 ? "名称:B纬度:30.2" : ""), Text(doc, 1));
             }
+            Assert.Equal(new[] { "A到B", "B到C" }, Names(New("new")));
+            Assert.Equal(new[] { "A到B", "B到C" }, Returned());
             f.InSameRowradioButton2.Checked = true;
             XDocument row = Kml(Save(f.button4, "row.kml"));
             Assert.Equal(new[] { "A", "B", "C" }, Names(row));
             Assert.Equal(new[] { "120.3,30.3,0", "120.35,30.35,0" }, Tuples(Placemarks(row)[2]));
             Assert.Equal(f.advertisement + "名称:C纬度:30.3", Text(row, 2));
             Assert.Equal(Names(row), Names(Kml(Save(f.button20, "row20.kml"))));
+            Assert.Equal(Names(row), Names(New("rownew")));
+            Assert.Equal(Names(row), Returned());
             f.radioButton1isinsamexls.Checked = true;
             f.LineHightNumbericUpdown.Value = 15;
             XDocument list = Kml(Save(f.button4, "list.kml"));
@@ -286,6 +294,7 @@ namespace Tests
             Assert.Equal(new[] { "121,0.5,15", "121.1,0.6,15" }, Tuples(Placemarks(list)[1]));
             Assert.Equal(f.advertisement + "名称:B纬度:30.2", Text(list, 1));
             Assert.Equal(Text(list, 1), Text(Kml(Save(f.button20, "list20.kml")), 1));
+            Assert.Equal(Text(list, 1), Text(New("listnew"), 1));
 
             XDocument one = Kml(Save(f.button5, "one.kml"));
             Assert.Equal(new[] { "one" }, Names(one));

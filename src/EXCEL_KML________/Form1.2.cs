@@ -13,7 +13,7 @@ namespace EXCEL转KML高级模式通用版本
         /// <summary>
         /// Builds the point KML from the grid rows. It writes two texts: one for the KMZ package,
         /// whose pictures point inside the archive, and one for the loose KML file. Button3 stays
-        /// disabled while this runs, and every path that reaches the end turns it back on.
+        /// disabled while this runs, and is turned back on when it ends, also after an error.
         /// </summary>
         public void button3_Click(object sender, EventArgs e)
         {
@@ -22,6 +22,8 @@ namespace EXCEL转KML高级模式通用版本
                 MessageBox.Show("限止使用此功能,注册后才能使用,如果是度分秒格式或者其它不规则的经纬度格式，转换后数据可能出错");
             }
             this.button3.Enabled = false;
+            try
+            {
             this.TablehasLonStart = Convert.ToInt32(this.textBox1.Text);
             // The text box holds a 1-based row number. The scan loops below subtract one more, so
             // an entry of 3 gives LonLatStartRow 2, and scanning starts at grid index 1.
@@ -330,6 +332,11 @@ namespace EXCEL转KML高级模式通用版本
                     this.button3.Enabled = true;
                 }
             }
+            }
+            finally
+            {
+                this.button3.Enabled = true;
+            }
         }
         /// <summary>
         /// Builds line placemarks in up to three modes, which are combined when more than one flag
@@ -339,6 +346,8 @@ namespace EXCEL转KML高级模式通用版本
         public void createlinesegmentnew(string savefilename)
         {
             this.button4.Enabled = false;
+            try
+            {
             this.TablehasLonStart = Convert.ToInt32(this.textBox1.Text);
             this.LonLatStartRow = Convert.ToInt32(this.textBox6.Text) - 1;
             this.LongitudeColumn = this.LongitudeColumncomboBox1.SelectedIndex;
@@ -399,14 +408,16 @@ namespace EXCEL转KML高级模式通用版本
             {
                 str = str + this.advertisement;
             }
+            string descriptionstart = str;
             // Consecutive-rows mode. Row m is joined to row m+1. The loop stops at RowCount-2, so
-            // m+1 is never past RowCount-2. With 10 rows, the last pair is rows 7 and 8.
+            // m+1 is never past RowCount-2. With 10 rows, the last pair is rows 7 and 8. A row with
+            // a blank longitude or latitude gives no segment to or from it.
             if (this.isSameColumn)
             {
                 int m = this.LonLatStartRow - 1;
                 while (m < (this.dataGridView1.RowCount - 2))
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, m].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, m].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m].Value.ToString().Trim() == "") && !(this.dataGridView1[this.LatitudeColumn, m].Value.ToString().Trim() == "") && (this.dataGridView1[this.LongitudeColumn, m + 1].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString().Trim() == ""))
                     {
                         // The segment is named "first to second" and uses the shared "lineshare"
                         // style. Both ends get the same height from the numeric control, written
@@ -436,18 +447,18 @@ namespace EXCEL转KML高级模式通用版本
                         this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + this.dataGridView1[this.LineHightMode, n].Value.ToString() + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
-                    // The description is cleared after each row, so only the first row's
-                    // description carries the starting advertisement text.
-                    str = "";
+                    // Each row's description starts again from the text the first row started from.
+                    str = descriptionstart;
                 }
             }
             // Same-row mode. One segment is drawn from the start longitude and latitude columns to
-            // the end columns of the same row, using the shared style.
+            // the end columns of the same row, using the shared style; a row with a blank point
+            // gives none.
             if (this.isSameRow)
             {
                 for (int num5 = this.LonLatStartRow - 1; num5 < this.dataGridView1.RowCount; num5++)
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString().Trim() == ""))
                     {
                         this.kmldata = this.conplacemarkname + this.creatpointname(num5) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
@@ -470,7 +481,11 @@ namespace EXCEL转KML高级模式通用版本
                 // the placemarks so the style ids are defined before they are used.
                 File.WriteAllText(path, this.kmlstartconname + Path.GetFileNameWithoutExtension(savefilename) + "</name>" + this.linestyletxt + this.linecolcet + "</Document></kml>");
             }
-            this.button4.Enabled = true;
+            }
+            finally
+            {
+                this.button4.Enabled = true;
+            }
         }
         /// <summary>
         /// Runs the same three line modes as createlinesegmentnew, but returns the styles followed
@@ -534,12 +549,13 @@ namespace EXCEL转KML高级模式通用版本
             {
                 str = str + this.advertisement;
             }
+            string descriptionstart = str;
             if (this.isSameColumn)
             {
                 int m = this.LonLatStartRow - 1;
                 while (m < (this.dataGridView1.RowCount - 2))
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, m].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, m].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m].Value.ToString().Trim() == "") && !(this.dataGridView1[this.LatitudeColumn, m].Value.ToString().Trim() == "") && (this.dataGridView1[this.LongitudeColumn, m + 1].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString().Trim() == ""))
                     {
                         this.kmldata = this.conplacemarkname + this.creatpointname(m) + "到" + this.creatpointname(m + 1) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, m].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
@@ -561,17 +577,16 @@ namespace EXCEL转KML高级模式通用版本
                         this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + this.dataGridView1[this.LineHightMode, n].Value.ToString() + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
-                    // Unlike the saving version, the description here is reset to the
-                    // advertisement text. Every row after the first starts with that text, whether
-                    // or not the copy is registered.
-                    str = this.advertisement;
+                    // As in the saving version, each row's description starts again from the text
+                    // the first row started from.
+                    str = descriptionstart;
                 }
             }
             if (this.isSameRow)
             {
                 for (int num5 = this.LonLatStartRow - 1; num5 < this.dataGridView1.RowCount; num5++)
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString().Trim() == ""))
                     {
                         this.kmldata = this.conplacemarkname + this.creatpointname(num5) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;

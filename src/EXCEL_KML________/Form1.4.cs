@@ -328,10 +328,8 @@ public partial class Form1 : System.Windows.Forms.Form
                     string lon = dataGridView1[LongitudeColumn, i].Value.ToString(), lat = dataGridView1[LatitudeColumn, i].Value.ToString();
                     if (this.checkBox5DMS.Checked) { lon = dmf2d(lon); lat = dmf2d(lat); } else if (this.PTKcheckBox5.Checked) { lon = PTKdmf2d(lon); lat = PTKdmf2d(lat); } else if (this.RTKcheckBox5.Checked) { lon = RTKdmf2d(lon); lat = RTKdmf2d(lat); }
                     this.kmldata = this.kmldata + cadathead + creatpointinnerpicture(i) + "<br>" + this.description + cadatend + this.yyfg + yyyy + lon + "," + lat + qjzbsj;
-                    // The description is reset to the advertisement instead of to empty. Every
-                    // later placemark therefore starts with the advertisement text in front of its
-                    // own fields.
-                    this.description = advertisement;
+                    // As in createpoint, the next placemark's description starts from empty.
+                    this.description = "";
                     // As in createpoint, "无" takes the value from the form control, any other
                     // choice the cell of that column in this row.
                     if (this.NormalIconColorcomboBox7.Text == "无") { this.NormalIconColord = ToHexColor(this.NormalIconColorButton8.BackColor); } else { this.NormalIconColord = dataGridView1[NormalIconColor, i].Value.ToString(); }

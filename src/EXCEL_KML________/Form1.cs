@@ -96,6 +96,7 @@ namespace EXCEL转KML高级模式通用版本
                 // The combo boxes are filled in grid column order, so a combo index equals a grid
                 // column index. The "无" column added above is the last one, and the defaults below
                 // rely on Count - 1 selecting it.
+                DatagridViewHeadText.Clear();
                 for (int i = 0; i < dataGridView1.Columns.Count; i++)
                 {
                     DatagridViewHeadText.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
@@ -254,6 +255,7 @@ namespace EXCEL转KML高级模式通用版本
             comboBox4半功率角.Items.Clear();//广播文件半功率角
             comboBox5倾角.Items.Clear();
 
+            DatagridViewHeadText.Clear();
             for (int i = 0; i < dataGridView1.Columns.Count; i++)
             {
                 DatagridViewHeadText.Add(dataGridView1.Columns[i].HeaderCell.Value.ToString());
