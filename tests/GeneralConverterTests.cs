@@ -293,8 +293,13 @@ namespace Tests
             Assert.Equal(new[] { "A", "B" }, Names(list));
             Assert.Equal(new[] { "121,0.5,15", "121.1,0.6,15" }, Tuples(Placemarks(list)[1]));
             Assert.Equal(f.advertisement + "名称:B纬度:30.2", Text(list, 1));
-            Assert.Equal(Text(list, 1), Text(Kml(Save(f.button20, "list20.kml")), 1));
-            Assert.Equal(Text(list, 1), Text(New("listnew"), 1));
+            // button20 and createlinesegmentnew take the same "无" styles and altitude mode from the form as button4.
+            IEnumerable<string> Looks(XDocument d) => d.Descendants(k + "Style").Concat(d.Descendants(k + "altitudeMode")).Select(e => e.ToString());
+            foreach (XDocument same in new[] { Kml(Save(f.button20, "list20.kml")), New("listnew") })
+            {
+                Assert.Equal(Text(list, 1), Text(same, 1));
+                Assert.Equal(Looks(list), Looks(same));
+            }
 
             XDocument one = Kml(Save(f.button5, "one.kml"));
             Assert.Equal(new[] { "one" }, Names(one));

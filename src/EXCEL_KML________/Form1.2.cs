@@ -429,7 +429,8 @@ namespace EXCEL转KML高级模式通用版本
                 }
             }
             // Coordinate-list mode. Each row's list cell is used as-is for the LineString. The
-            // style, altitude mode and colours come from that row's cells.
+            // style, altitude mode and colours come from that row's cells, or from the form's
+            // controls where a combo shows "无".
             if (this.isinsamexls)
             {
                 for (int n = this.LonLatStartRow - 1; n < this.dataGridView1.RowCount; n++)
@@ -443,8 +444,8 @@ namespace EXCEL转KML高级模式通用版本
                         // Each row gets its own style id, "linestyle" plus the row index. The
                         // placemark below references the same id, so the two names have to stay
                         // identical.
-                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
-                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + this.dataGridView1[this.LineHightMode, n].Value.ToString() + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
+                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString() : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor).ToString() : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
+                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     // Each row's description starts again from the text the first row started from.
@@ -573,8 +574,8 @@ namespace EXCEL转KML高级模式通用版本
                         {
                             str = str + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[num4])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[num4]), n].Value.ToString() + "</hr>";
                         }
-                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
-                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + this.dataGridView1[this.LineHightMode, n].Value.ToString() + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
+                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString() : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor).ToString() : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
+                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     // As in the saving version, each row's description starts again from the text

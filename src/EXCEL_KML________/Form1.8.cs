@@ -293,21 +293,23 @@ namespace EXCEL转KML高级模式通用版本
                         // Each row gets its own style id, "linestyle" plus the row index. The
                         // placemark below refers to it as "#linestyle" plus the same index, so
                         // both must use the same i. The colour and width values are read from the
-                        // row's cells in the chosen columns.
+                        // row's cells in the chosen columns, or from the buttons and up-downs where a
+                        // combo shows "无", as in button4.
                         linestyletxt += cr.creatlinearraystyle("linestyle" + i.ToString(),
-                                                               dataGridView1[NormalLineColor, i].Value.ToString(),
-                                                               dataGridView1[NormalLineScale, i].Value.ToString(),
-                                                               dataGridView1[HighlightLineColor, i].Value.ToString(),
-                                                               dataGridView1[HighlightLineScale, i].Value.ToString());
+                                                               NormalLineColorcomboBox13.Text == "无" ? ToHexColor(NormalLineColorButton8.BackColor).ToString() : dataGridView1[NormalLineColor, i].Value.ToString(),
+                                                               NormalLineScalecomboBox12.Text == "无" ? NormalLineScalnumericUpDown6.Value.ToString() : dataGridView1[NormalLineScale, i].Value.ToString(),
+                                                               HighlightLineColorcomboBox15.Text == "无" ? ToHexColor(HighLightLineColorbutton9.BackColor).ToString() : dataGridView1[HighlightLineColor, i].Value.ToString(),
+                                                               HightlightLineScalecomboBox14.Text == "无" ? HighlighLineScalnumericUpDown8.Value.ToString() : dataGridView1[HighlightLineScale, i].Value.ToString());
 
                         // The coordinate cell text and the altitude mode cell text go into the KML
                         // unchanged. The cells must therefore already hold valid KML coordinates
-                        // and a valid altitude mode word.
+                        // and a valid altitude mode word; with the mode combo at "无" the form's
+                        // altitude mode is used.
                         kmldata = conplacemarkname +
                             creatpointname(i) + condescriptiontxt +
                           description +
 
-                            "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + dataGridView1[LineHightMode, i].Value.ToString() + linemodend +
+                            "</description><styleUrl>#linestyle" + i.ToString() + conattiduemode + (comboBox1LineMode.Text == "无" ? LineModecomboBox1.Text : dataGridView1[LineHightMode, i].Value.ToString()) + linemodend +
 
                             dataGridView1[LonLatColumn, i].Value.ToString()
                             + lineplaceend;
