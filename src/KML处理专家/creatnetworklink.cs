@@ -37,10 +37,10 @@ namespace KML处理专家
 		}
 		void button2_Click(object sender, EventArgs e)
 		{
-            读取EXCEL.creatsimplepointarray creatnetworklink = new 读取EXCEL.creatsimplepointarray();
+            读取EXCEL.creatsimplepointarray cr = new 读取EXCEL.creatsimplepointarray();
 		    // The interval goes as decimal text, so 5 becomes "5". The combo box text is passed as
 		    // shown, whether typed or picked.
-		    string networklink = creatnetworklink.creatnetworklink("test", textBox1.Text, comboBox1.Text, numericUpDown1.Value.ToString());
+		    string networklink = cr.creatnetworklink("test", textBox1.Text, comboBox1.Text, numericUpDown1.Value.ToString());
 		    
             
             // Nothing is written if this dialog is cancelled.
