@@ -107,8 +107,8 @@ namespace WindowsApplication1
         private StringBuilder elevationurl = new StringBuilder();
         private ArrayList pathlinearray = new ArrayList();
         private ArrayList temparray = new ArrayList();
-        private ArrayList aa = new ArrayList();
-        private ArrayList bb = new ArrayList();
+        private ArrayList lineelevationarray = new ArrayList();
+        private ArrayList urlelevationarray = new ArrayList();
         private creatsimplepointarray cs = new creatsimplepointarray();
         private creatsimplepointarray cr = new creatsimplepointarray();
 
@@ -1120,41 +1120,41 @@ namespace WindowsApplication1
             }
             return temparray;
         }
-        public ArrayList getlineelevation(ArrayList a)
+        public ArrayList getlineelevation(ArrayList urlarray)
         {
-            aa = new ArrayList();
-            for (int j = 0; j < a.Count; j++)
+            lineelevationarray = new ArrayList();
+            for (int j = 0; j < urlarray.Count; j++)
             {
-                bb = getelevationfromurltoarray(a[j].ToString());
-                for (int i = 0; i < bb.Count; i++)
+                urlelevationarray = getelevationfromurltoarray(urlarray[j].ToString());
+                for (int i = 0; i < urlelevationarray.Count; i++)
                 {
                     // Neighbouring segments share an endpoint, so the same "lng,lat,elevation"
                     // string can come back twice. Only the first copy is kept, and the match is on
                     // the exact string.
-                    if (!aa.Contains(bb[i]))
+                    if (!lineelevationarray.Contains(urlelevationarray[i]))
                     {
-                        aa.Add(bb[i].ToString());
+                        lineelevationarray.Add(urlelevationarray[i].ToString());
 
                     }
                 }
 
             }
-            return aa;
+            return lineelevationarray;
         }
-        public string getlineelevationtopointtokml(ArrayList a)
+        public string getlineelevationtopointtokml(ArrayList urlarray)
         {
-            aa = new ArrayList();
+            lineelevationarray = new ArrayList();
             elevationpointkml = "";
-            for (int j = 0; j < a.Count; j++)
+            for (int j = 0; j < urlarray.Count; j++)
             {
-                bb = getelevationfromurltoarray(a[j].ToString());
-                for (int i = 0; i < bb.Count; i++)
+                urlelevationarray = getelevationfromurltoarray(urlarray[j].ToString());
+                for (int i = 0; i < urlelevationarray.Count; i++)
                 {
-                    if (!aa.Contains(bb[i]))
+                    if (!lineelevationarray.Contains(urlelevationarray[i]))
                     {
-                        var s1 = bb[i].ToString().Split(',');
-                        elevationpointkml += cr.creatpointplacemark(s1[2].ToString(), "", "", bb[i].ToString());
-                        aa.Add(bb[i].ToString());
+                        var s1 = urlelevationarray[i].ToString().Split(',');
+                        elevationpointkml += cr.creatpointplacemark(s1[2].ToString(), "", "", urlelevationarray[i].ToString());
+                        lineelevationarray.Add(urlelevationarray[i].ToString());
 
                     }
                 }
@@ -1162,23 +1162,23 @@ namespace WindowsApplication1
             }
             return cr.pointandlinehead + elevationpointkml + cr.pointandlineend;
         }
-        public string getlineelevationtopointtokmlline(ArrayList a1)
+        public string getlineelevationtopointtokmlline(ArrayList urlarray)
         {
             // Reset the shared dedup list and point text before this run.
-            aa = new ArrayList();
+            lineelevationarray = new ArrayList();
             elevationpointkml = elevationpointkml1 = "";
-            for (int j = 0; j < a1.Count; j++)
+            for (int j = 0; j < urlarray.Count; j++)
             {
-                bb = getelevationfromurltoarray(a1[j].ToString());
-                for (int i = 0; i < bb.Count; i++)
+                urlelevationarray = getelevationfromurltoarray(urlarray[j].ToString());
+                for (int i = 0; i < urlelevationarray.Count; i++)
                 {
-                    if (!aa.Contains(bb[i]))
+                    if (!lineelevationarray.Contains(urlelevationarray[i]))
                     {
-                        var s1 = bb[i].ToString().Split(',');
+                        var s1 = urlelevationarray[i].ToString().Split(',');
                         // One coordinate per line becomes the coordinates of a single path through
                         // all sampled points, in request order.
-                        elevationpointkml1 = elevationpointkml1 + bb[i].ToString() + System.Environment.NewLine;
-                        aa.Add(bb[i].ToString());
+                        elevationpointkml1 = elevationpointkml1 + urlelevationarray[i].ToString() + System.Environment.NewLine;
+                        lineelevationarray.Add(urlelevationarray[i].ToString());
 
                     }
                 }
