@@ -581,7 +581,7 @@ namespace WindowsApplication1
             // count + 1. Every inserted point advances it by one.
             number = cn1.ReturnSqlResultCount("select * from 经纬度数据") + 1;
 
-            int num = 0;
+            int insertedcount = 0;
             
 
             string placemarkstr;
@@ -635,7 +635,7 @@ namespace WindowsApplication1
                             
                             
                           
-                            num++;
+                            insertedcount++;
                     
                             number++;
                         }
@@ -646,7 +646,7 @@ namespace WindowsApplication1
                             
                             
                            
-                            num++;
+                            insertedcount++;
                         
                             number++;
                         }
