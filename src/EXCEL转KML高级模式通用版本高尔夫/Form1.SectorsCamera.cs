@@ -67,19 +67,19 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     pointpicturearray.Add(column.ToString());
                 }
             }
-            string text = "";
+            string description = "";
             if (!isreg)
             {
-                text += advertisement;
+                description += advertisement;
             }
-            string starttext = text;
+            string startdescription = description;
             if (isSameColumn)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount - 2; row++)
                 {
                     if (dataGridView1[LongitudeColumn, row].Value != null && dataGridView1[LongitudeColumn, row + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, row + 1].Value.ToString().Trim() != "")
                     {
-                        kmldata = conplacemarkname + creatpointname(row) + "到" + creatpointname(row + 1) + condescriptiontxt + text
+                        kmldata = conplacemarkname + creatpointname(row) + "到" + creatpointname(row + 1) + condescriptiontxt + description
                             + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend
                             + dataGridView1[LongitudeColumn, row].Value.ToString() + "," + dataGridView1[LatitudeColumn, row].Value.ToString() + "," + LineHightNumbericUpdown.Value.ToString() + " "
                             + dataGridView1[LongitudeColumn, row + 1].Value.ToString() + "," + dataGridView1[LatitudeColumn, row + 1].Value.ToString() + "," + LineHightNumbericUpdown.Value.ToString()
@@ -97,12 +97,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
                             int column = System.Convert.ToInt32(pointdescriptionarray[j]);
-                            text = text + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
                         }
                         linestyletxt += creatpolygonStyle("polygonstyle" + row.ToString(), dataGridView1[PolygonOuterLineColor, row].Value.ToString(), dataGridView1[PolygonOuterLineWidth, row].Value.ToString(), dataGridView1[PolygonFillColor, row].Value.ToString());
-                        kmldata = creatpolygonplacemark(creatpointname(row), text, "polygonstyle" + row.ToString(), dataGridView1[PolygonAltitude, row].Value.ToString(), dataGridView1[LonLatColumn, row].Value.ToString());
+                        kmldata = creatpolygonplacemark(creatpointname(row), description, "polygonstyle" + row.ToString(), dataGridView1[PolygonAltitude, row].Value.ToString(), dataGridView1[LonLatColumn, row].Value.ToString());
                         linecolcet += kmldata;
-                        text = starttext;
+                        description = startdescription;
                     }
                 }
             }
@@ -183,12 +183,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     pointpicturearray.Add(column.ToString());
                 }
             }
-            string text = "";
+            string description = "";
             if (!isreg)
             {
-                text += advertisement;
+                description += advertisement;
             }
-            string starttext = text;
+            string startdescription = description;
             if (checkBox5基站扇区.Checked)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount; row++)
@@ -198,7 +198,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
                             int column = System.Convert.ToInt32(pointdescriptionarray[j]);
-                            text = text + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
                         }
                         coordsector = solver.getcoordslist(
                             System.Convert.ToDouble(dataGridView1[LongitudeColumn, row].Value.ToString()),
@@ -223,13 +223,13 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         if (!ShareIconCheckedBox.Checked)
                         {
                             linestyletxt += creatpolygonStyle("polygonstyle" + row.ToString(), dataGridView1[PolygonOuterLineColor, row].Value.ToString(), dataGridView1[PolygonOuterLineWidth, row].Value.ToString(), dataGridView1[PolygonFillColor, row].Value.ToString());
-                            kmldata += creatpolygonplacemark(creatpointname(row), text, "polygonstyle" + row.ToString(), polygonHeightModecomboBox1.Text, coordsector);
+                            kmldata += creatpolygonplacemark(creatpointname(row), description, "polygonstyle" + row.ToString(), polygonHeightModecomboBox1.Text, coordsector);
                         }
                         else
                         {
-                            kmldata += creatpolygonplacemark(creatpointname(row), text, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector);
+                            kmldata += creatpolygonplacemark(creatpointname(row), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector);
                         }
-                        text = starttext;
+                        description = startdescription;
                         coordsector = null;
                     }
                 }
