@@ -308,14 +308,14 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
 
-                string kmlname = saveFileDialog1.FileName;
+                string ininame = saveFileDialog1.FileName;
                 // The comparison ignores case, so "a.INI" is kept as it is. A
                 // name with no extension gets ".ini" added.
-                if (Path.GetExtension(kmlname).ToLower() != ".ini")
+                if (Path.GetExtension(ininame).ToLower() != ".ini")
                 {
-                    kmlname = kmlname + ".ini";
+                    ininame = ininame + ".ini";
                 }
-                savetoini(this, kmlname);
+                savetoini(this, ininame);
             }
         }
         private void button7_Click(object sender, EventArgs e)
