@@ -207,7 +207,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             System.Convert.ToDouble(dataGridView1[r, row].Value.ToString()),
                             System.Convert.ToDouble(dataGridView1[ang, row].Value.ToString()),
                             System.Convert.ToDouble(dataGridView1[theta, row].Value.ToString()),
-                            0d,
+                            0,
                             System.Convert.ToDouble(dataGridView1[h, row].Value.ToString()));
                         if (!fixedcheckBox5.Checked)
                         {
@@ -267,19 +267,19 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
         private void button20_Click(object sender, System.EventArgs e)
         {
-            EARTHLib.PointOnTerrainGE point = ge.GetPointOnTerrainFromScreenCoords(1d, 1d);
+            EARTHLib.PointOnTerrainGE point = ge.GetPointOnTerrainFromScreenCoords(1, 1);
             System.Windows.Forms.MessageBox.Show(point.Longitude.ToString() + "," + point.Latitude.ToString());
         }
 
         public void setcam()
         {
             camera = ge.GetCamera(1);
-            camera.FocusPointAltitude = 0d;
+            camera.FocusPointAltitude = 0;
             camera.FocusPointAltitudeMode = EARTHLib.AltitudeModeGE.AbsoluteAltitudeGE;
-            camera.Tilt = 0d;
-            camera.Azimuth = projection.GetBearing(p1, p2) - 90d;
-            camera.Range = 700d;
-            ge.SetCamera(camera, 5d);
+            camera.Tilt = 0;
+            camera.Azimuth = projection.GetBearing(p1, p2) - 90;
+            camera.Range = 700;
+            ge.SetCamera(camera, 5);
             System.Threading.Thread.Sleep(1000);
             scp.CaptureWindowToFile(new System.IntPtr(ge.GetRenderHwnd()), creatpointname(r, ";") + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
             EARTHLib.ViewExtentsGE extents = ge.ViewExtents;
@@ -309,8 +309,8 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         + cr.creatpointplacemark("", "", "", endLongitude + "," + endLatitude + "," + height);
                     System.IO.File.WriteAllText("temp.kml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name>" + points + kmldata + "</Document></kml>");
                     ge.OpenKmlFile("temp.kml", 1);
-                    camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2d;
-                    camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2d;
+                    camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2;
+                    camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2;
                     p1.Lng = double.Parse(startLongitude);
                     p1.Lat = double.Parse(startLatitude);
                     p2.Lng = double.Parse(endLongitude);
