@@ -307,7 +307,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         + lineplaceend;
                     string points = cr.creatpointplacemark("", "", "", startLongitude + "," + startLatitude + "," + height)
                         + cr.creatpointplacemark("", "", "", endLongitude + "," + endLatitude + "," + height);
-                    System.IO.File.WriteAllText("temp.kml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name>" + points + kmldata + "</Document></kml>");
+                    System.IO.File.WriteAllText("temp.kml", kmlstartconname + "KmlFile</name>" + points + kmldata + "</Document></kml>");
                     ge.OpenKmlFile("temp.kml", 1);
                     camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2;
                     camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2;
