@@ -429,9 +429,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // KML colours are written in aabbggrr order, not RGB, so the channels are reversed.
             // Alpha is always ff, which makes the colour opaque. Example: Color.FromArgb(255, 10,
             // 0) gives R "ff", G "0a", B "00", and the result is "ff000aff".
-            string result = A + B + G + R;
-
-            return result;
+            return A + B + G + R;
         }
 
         private void textBox20_TextChanged(object sender, EventArgs e)

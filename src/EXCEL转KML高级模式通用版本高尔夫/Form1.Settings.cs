@@ -527,9 +527,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                                                // The document name is the chosen file name without
                                                // its extension, taken from the dialog's own path,
                                                // not from kmlname.
-                                               string kmlcontentnext = km.modekmlhead + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + modelcollection + km.modekmlend;
-
-                                               System.IO.File.WriteAllText(kmlname, kmlcontentnext);
+                                               System.IO.File.WriteAllText(kmlname, km.modekmlhead + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + "</name>" + modelcollection + km.modekmlend);
                                            }
                                            CreatModelButton.Enabled = true;
                                        }
