@@ -67,19 +67,19 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     pointpicturearray.Add(column.ToString());
                 }
             }
-            string text = "";
+            string description = "";
             if (!isreg)
             {
-                text += advertisement;
+                description += advertisement;
             }
-            string starttext = text;
+            string startdescription = description;
             if (isSameColumn)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount - 2; row++)
                 {
                     if (dataGridView1[LongitudeColumn, row].Value != null && dataGridView1[LongitudeColumn, row + 1].Value.ToString().Trim() != "" && dataGridView1[LatitudeColumn, row + 1].Value.ToString().Trim() != "")
                     {
-                        kmldata = conplacemarkname + creatpointname(row) + "到" + creatpointname(row + 1) + condescriptiontxt + text
+                        kmldata = conplacemarkname + creatpointname(row) + "到" + creatpointname(row + 1) + condescriptiontxt + description
                             + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend
                             + dataGridView1[LongitudeColumn, row].Value.ToString() + "," + dataGridView1[LatitudeColumn, row].Value.ToString() + "," + LineHightNumbericUpdown.Value.ToString() + " "
                             + dataGridView1[LongitudeColumn, row + 1].Value.ToString() + "," + dataGridView1[LatitudeColumn, row + 1].Value.ToString() + "," + LineHightNumbericUpdown.Value.ToString()
@@ -97,12 +97,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
                             int column = System.Convert.ToInt32(pointdescriptionarray[j]);
-                            text = text + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
                         }
                         linestyletxt += creatpolygonStyle("polygonstyle" + row.ToString(), dataGridView1[PolygonOuterLineColor, row].Value.ToString(), dataGridView1[PolygonOuterLineWidth, row].Value.ToString(), dataGridView1[PolygonFillColor, row].Value.ToString());
-                        kmldata = creatpolygonplacemark(creatpointname(row), text, "polygonstyle" + row.ToString(), dataGridView1[PolygonAltitude, row].Value.ToString(), dataGridView1[LonLatColumn, row].Value.ToString());
+                        kmldata = creatpolygonplacemark(creatpointname(row), description, "polygonstyle" + row.ToString(), dataGridView1[PolygonAltitude, row].Value.ToString(), dataGridView1[LonLatColumn, row].Value.ToString());
                         linecolcet += kmldata;
-                        text = starttext;
+                        description = startdescription;
                     }
                 }
             }
@@ -183,12 +183,12 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     pointpicturearray.Add(column.ToString());
                 }
             }
-            string text = "";
+            string description = "";
             if (!isreg)
             {
-                text += advertisement;
+                description += advertisement;
             }
-            string starttext = text;
+            string startdescription = description;
             if (checkBox5基站扇区.Checked)
             {
                 for (int row = LonLatStartRow - 1; row < dataGridView1.RowCount; row++)
@@ -198,7 +198,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         for (int j = 0; j < pointdescriptionarray.Count; j++)
                         {
                             int column = System.Convert.ToInt32(pointdescriptionarray[j]);
-                            text = text + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + dataGridView1.Columns[column].HeaderCell.Value.ToString() + ":" + dataGridView1[column, row].Value.ToString() + "</hr>";
                         }
                         coordsector = solver.getcoordslist(
                             System.Convert.ToDouble(dataGridView1[LongitudeColumn, row].Value.ToString()),
@@ -207,7 +207,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                             System.Convert.ToDouble(dataGridView1[r, row].Value.ToString()),
                             System.Convert.ToDouble(dataGridView1[ang, row].Value.ToString()),
                             System.Convert.ToDouble(dataGridView1[theta, row].Value.ToString()),
-                            0d,
+                            0,
                             System.Convert.ToDouble(dataGridView1[h, row].Value.ToString()));
                         if (!fixedcheckBox5.Checked)
                         {
@@ -223,13 +223,13 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         if (!ShareIconCheckedBox.Checked)
                         {
                             linestyletxt += creatpolygonStyle("polygonstyle" + row.ToString(), dataGridView1[PolygonOuterLineColor, row].Value.ToString(), dataGridView1[PolygonOuterLineWidth, row].Value.ToString(), dataGridView1[PolygonFillColor, row].Value.ToString());
-                            kmldata += creatpolygonplacemark(creatpointname(row), text, "polygonstyle" + row.ToString(), polygonHeightModecomboBox1.Text, coordsector);
+                            kmldata += creatpolygonplacemark(creatpointname(row), description, "polygonstyle" + row.ToString(), polygonHeightModecomboBox1.Text, coordsector);
                         }
                         else
                         {
-                            kmldata += creatpolygonplacemark(creatpointname(row), text, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector);
+                            kmldata += creatpolygonplacemark(creatpointname(row), description, "polygonstyleshare", polygonHeightModecomboBox1.Text, coordsector);
                         }
-                        text = starttext;
+                        description = startdescription;
                         coordsector = null;
                     }
                 }
@@ -267,19 +267,19 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
         private void button20_Click(object sender, System.EventArgs e)
         {
-            EARTHLib.PointOnTerrainGE point = ge.GetPointOnTerrainFromScreenCoords(1d, 1d);
+            EARTHLib.PointOnTerrainGE point = ge.GetPointOnTerrainFromScreenCoords(1, 1);
             System.Windows.Forms.MessageBox.Show(point.Longitude.ToString() + "," + point.Latitude.ToString());
         }
 
         public void setcam()
         {
             camera = ge.GetCamera(1);
-            camera.FocusPointAltitude = 0d;
+            camera.FocusPointAltitude = 0;
             camera.FocusPointAltitudeMode = EARTHLib.AltitudeModeGE.AbsoluteAltitudeGE;
-            camera.Tilt = 0d;
-            camera.Azimuth = projection.GetBearing(p1, p2) - 90d;
-            camera.Range = 700d;
-            ge.SetCamera(camera, 5d);
+            camera.Tilt = 0;
+            camera.Azimuth = projection.GetBearing(p1, p2) - 90;
+            camera.Range = 700;
+            ge.SetCamera(camera, 5);
             System.Threading.Thread.Sleep(1000);
             scp.CaptureWindowToFile(new System.IntPtr(ge.GetRenderHwnd()), creatpointname(r, ";") + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
             EARTHLib.ViewExtentsGE extents = ge.ViewExtents;
@@ -307,10 +307,10 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                         + lineplaceend;
                     string points = cr.creatpointplacemark("", "", "", startLongitude + "," + startLatitude + "," + height)
                         + cr.creatpointplacemark("", "", "", endLongitude + "," + endLatitude + "," + height);
-                    System.IO.File.WriteAllText("temp.kml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\" xmlns:kml=\"http://www.opengis.net/kml/2.2\" xmlns:atom=\"http://www.w3.org/2005/Atom\"><Document><name>KmlFile</name>" + points + kmldata + "</Document></kml>");
+                    System.IO.File.WriteAllText("temp.kml", kmlstartconname + "KmlFile</name>" + points + kmldata + "</Document></kml>");
                     ge.OpenKmlFile("temp.kml", 1);
-                    camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2d;
-                    camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2d;
+                    camera.FocusPointLongitude = (double.Parse(startLongitude) + double.Parse(endLongitude)) / 2;
+                    camera.FocusPointLatitude = (double.Parse(startLatitude) + double.Parse(endLatitude)) / 2;
                     p1.Lng = double.Parse(startLongitude);
                     p1.Lat = double.Parse(startLatitude);
                     p2.Lng = double.Parse(endLongitude);
