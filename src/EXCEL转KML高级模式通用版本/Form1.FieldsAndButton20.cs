@@ -296,9 +296,9 @@ namespace EXCEL转KML高级模式通用版本
                         // row's cells in the chosen columns, or from the buttons and up-downs where a
                         // combo shows "无", as in button4.
                         linestyletxt += cr.creatlinearraystyle("linestyle" + i.ToString(),
-                                                               NormalLineColorcomboBox13.Text == "无" ? ToHexColor(NormalLineColorButton8.BackColor).ToString() : dataGridView1[NormalLineColor, i].Value.ToString(),
+                                                               NormalLineColorcomboBox13.Text == "无" ? ToHexColor(NormalLineColorButton8.BackColor) : dataGridView1[NormalLineColor, i].Value.ToString(),
                                                                NormalLineScalecomboBox12.Text == "无" ? NormalLineScalnumericUpDown6.Value.ToString() : dataGridView1[NormalLineScale, i].Value.ToString(),
-                                                               HighlightLineColorcomboBox15.Text == "无" ? ToHexColor(HighLightLineColorbutton9.BackColor).ToString() : dataGridView1[HighlightLineColor, i].Value.ToString(),
+                                                               HighlightLineColorcomboBox15.Text == "无" ? ToHexColor(HighLightLineColorbutton9.BackColor) : dataGridView1[HighlightLineColor, i].Value.ToString(),
                                                                HightlightLineScalecomboBox14.Text == "无" ? HighlighLineScalnumericUpDown8.Value.ToString() : dataGridView1[HighlightLineScale, i].Value.ToString());
 
                         // The coordinate cell text and the altitude mode cell text go into the KML
@@ -381,7 +381,7 @@ namespace EXCEL转KML高级模式通用版本
 
                 // The colours are taken from the buttons' background colours and the widths from
                 // the numeric boxes, not from grid cells.
-                linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(),
+                linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor),
                                                        NormalLineScalnumericUpDown6.Value.ToString(),
                                                        ToHexColor(HighLightLineColorbutton9.BackColor),
                                                        HighlighLineScalnumericUpDown8.Value.ToString());

@@ -204,7 +204,7 @@ namespace EXCEL转KML高级模式通用版本
                         // per row, so the combo items must be in grid column order.
                         if (NormalLineColorcomboBox13.Text == "无")
                         {
-                            NormalLineColord = ToHexColor(NormalLineColorButton8.BackColor).ToString();
+                            NormalLineColord = ToHexColor(NormalLineColorButton8.BackColor);
                         }
                         else
                         {
@@ -221,7 +221,7 @@ namespace EXCEL转KML高级模式通用版本
 
                         if (HighlightLineColorcomboBox15.Text == "无")
                         {
-                            HighlightLineColord = ToHexColor(HighLightLineColorbutton9.BackColor).ToString();
+                            HighlightLineColord = ToHexColor(HighLightLineColorbutton9.BackColor);
                         }
                         else
                         {
@@ -311,7 +311,7 @@ namespace EXCEL转KML高级模式通用版本
                         #region
                         if (NormalLineColorcomboBox13.Text == "无")
                         {
-                            NormalLineColord = ToHexColor(NormalLineColorButton8.BackColor).ToString();
+                            NormalLineColord = ToHexColor(NormalLineColorButton8.BackColor);
                         }
                         else
                         {
@@ -328,7 +328,7 @@ namespace EXCEL转KML高级模式通用版本
 
                         if (HighlightLineColorcomboBox15.Text == "无")
                         {
-                            HighlightLineColord = ToHexColor(HighLightLineColorbutton9.BackColor).ToString();
+                            HighlightLineColord = ToHexColor(HighLightLineColorbutton9.BackColor);
                         }
                         else
                         {
@@ -404,7 +404,7 @@ namespace EXCEL转KML高级模式通用版本
             // only.
             if (isSameColumn)
             {
-                linestyletxt = linestyletxt + cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+                linestyletxt = linestyletxt + cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
             }
             #endregion
 
@@ -512,7 +512,7 @@ namespace EXCEL转KML高级模式通用版本
 
                 }
             }
-            linestyletxt = cr.creatlinearraystyle("ABC", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+            linestyletxt = cr.creatlinearraystyle("ABC", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
             kmldata = conplacemarkname + Path.GetFileNameWithoutExtension(saveFileDialog1.FileName) + condescriptiontxt + pointdescription + "</description><styleUrl>#ABC</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + LineModecomboBox1.Text + linemodend + lineplace + lineplaceend;
             if (Path.GetExtension(savefilename).ToLower() != ".kml") savefilename = savefilename + ".kml";
             File.WriteAllText(savefilename, kmlstartconname + Path.GetFileNameWithoutExtension(savefilename) +
@@ -627,7 +627,7 @@ namespace EXCEL转KML高级模式通用版本
                     }
                 }
             }
-            linestyletxt = cr.creatlinearraystyle("ABC", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+            linestyletxt = cr.creatlinearraystyle("ABC", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
             saveFileDialog1.Filter = "KML文件|*.kml";
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {

@@ -444,7 +444,7 @@ namespace EXCEL转KML高级模式通用版本
                         // Each row gets its own style id, "linestyle" plus the row index. The
                         // placemark below references the same id, so the two names have to stay
                         // identical.
-                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString() : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor).ToString() : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
+                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor) : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor) : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
                         this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
@@ -470,7 +470,7 @@ namespace EXCEL转KML高级模式通用版本
             // linestyletxt, so the per-row styles of coordinate-list mode stay.
             if (this.isSameColumn || this.isSameRow)
             {
-                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
+                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
             }
             {
                 string path = savefilename;
@@ -574,7 +574,7 @@ namespace EXCEL转KML高级模式通用版本
                         {
                             str = str + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[num4])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[num4]), n].Value.ToString() + "</hr>";
                         }
-                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString() : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor).ToString() : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
+                        this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor) : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor) : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
                         this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
@@ -596,7 +596,7 @@ namespace EXCEL转KML高级模式通用版本
             }
             if (this.isSameColumn || this.isSameRow)
             {
-                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor).ToString(), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
+                this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("lineshare", this.ToHexColor(this.NormalLineColorButton8.BackColor), this.NormalLineScalnumericUpDown6.Value.ToString(), this.ToHexColor(this.HighLightLineColorbutton9.BackColor), this.HighlighLineScalnumericUpDown8.Value.ToString());
             }
             // The returned text has no KML header or closing tags. A caller has to wrap it in a
             // document itself.

@@ -135,7 +135,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
       }
       // The style is built after the loop and put ahead of the placemarks in the file, so the
       // "#lineshare" references resolve.
-      linestyletxt = cr.creatlinearraystyle("lineshare",ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(),
+      linestyletxt = cr.creatlinearraystyle("lineshare",ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(),
         ToHexColor(HighLightLineColorbutton9.BackColor),
         HighlighLineScalnumericUpDown8.Value.ToString());
       // The check ignores case, so a name ending in ".KML" keeps it.
@@ -245,7 +245,7 @@ dataGridView1[endLongitudeColumn, i].Value.ToString() + "," + dataGridView1[endL
           }
 
         }//end for
-        linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+        linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
       }
       if (isinsamexls)
       {

@@ -100,7 +100,7 @@ namespace EXCEL转KML高级模式通用版本
                             }
                         }
                        
-                        inifile.IniWriteValue("checkedlistbox", myctl.Name, strxx.ToString());
+                        inifile.IniWriteValue("checkedlistbox", myctl.Name, strxx);
 
                     }
                     // Only checked boxes are written. An absent key is read back as unchecked, so
