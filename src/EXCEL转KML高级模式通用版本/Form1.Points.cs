@@ -376,20 +376,17 @@ public partial class Form1 : System.Windows.Forms.Form
         {
             // Alpha is fixed at 255, which gives "ff", so every colour from the buttons is fully
             // opaque. The "0" check can only matter if that constant changes.
-            String str1 = Convert.ToString(255, 16);
-            if (str1 == "0") { str1 = "00"; }
+            String alpha = Convert.ToString(255, 16);
+            if (alpha == "0") { alpha = "00"; }
             // PadLeft keeps every channel at two hex digits; without it a red of 10 would give "a"
             // and shift every digit after it.
-            String str2 = Convert.ToString(color.R, 16); str2 = str2.PadLeft(2, '0');
-            String str3 = Convert.ToString(color.G, 16); str3 = str3.PadLeft(2, '0');
-            String str4 = Convert.ToString(color.B, 16); str4 = str4.PadLeft(2, '0');
+            String red = Convert.ToString(color.R, 16); red = red.PadLeft(2, '0');
+            String green = Convert.ToString(color.G, 16); green = green.PadLeft(2, '0');
+            String blue = Convert.ToString(color.B, 16); blue = blue.PadLeft(2, '0');
             // KML colours are aabbggrr, not the usual rrggbb, so the channels are written alpha,
             // blue, green, red. Example: opaque Color.FromArgb(255, 0x12, 0x34, 0x56) becomes
             // "ff563412".
-            String colorstr = str1 + str4 + str3 + str2;   
-          
-
-            return colorstr;
+            return alpha + blue + green + red;
         }
 
         private void textBox20_TextChanged(object sender, EventArgs e)
