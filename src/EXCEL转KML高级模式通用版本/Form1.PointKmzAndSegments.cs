@@ -137,12 +137,12 @@ namespace EXCEL转KML高级模式通用版本
                             // referenced.
                             this.kmldata = this.kmldata + this.conplacemarkname + this.plackname + this.condescriptiontxt;
                             this.kmldata2 = this.kmldata2 + this.conplacemarkname + this.plackname + this.condescriptiontxt;
-                            for (int num4 = 0; num4 < this.pointdescriptionarray.Count; num4++)
+                            for (int j = 0; j < this.pointdescriptionarray.Count; j++)
                             {
                                 // Each checked description column becomes one "header:value"
                                 // fragment. The fragments accumulate in the description field,
                                 // which is cleared after the placemark is written.
-                                this.description = this.description + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[num4])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[num4]), n].Value.ToString() + "</hr>";
+                                this.description = this.description + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[j]), n].Value.ToString() + "</hr>";
                             }
                             // The advertisement text is appended when the copy is unregistered. A
                             // registered copy appends it too, unless checkBox1 is ticked.
@@ -317,8 +317,8 @@ namespace EXCEL转KML高级模式通用版本
                         File.WriteAllText(path, this.kmldata);
                         this.pics.Add(path);
                         Ionic.Zip.ZipFile file = new Ionic.Zip.ZipFile();
-                        IEnumerable<string> query = from var in this.pics.OfType<string>()
-                            select var;
+                        IEnumerable<string> query = from pic in this.pics.OfType<string>()
+                            select pic;
                         file.AddFiles(query, "files");
                         file.Save(Path.ChangeExtension(path, ".kmz"));
                         File.Delete(path);
@@ -326,8 +326,8 @@ namespace EXCEL转KML高级模式通用版本
                         // Clearing pics prevents pictures collected in this run from being packed
                         // again next time.
                         this.pics.Clear();
-                        query = from var in this.pics.OfType<string>()
-                            select var;
+                        query = from pic in this.pics.OfType<string>()
+                            select pic;
                     }
                     this.button3.Enabled = true;
                 }
@@ -403,12 +403,12 @@ namespace EXCEL转KML高级模式通用版本
             }
             // This text holds the advertisement for unregistered copies. It starts every line
             // description.
-            string str = "";
+            string description = "";
             if (!this.isreg)
             {
-                str = str + this.advertisement;
+                description = description + this.advertisement;
             }
-            string descriptionstart = str;
+            string descriptionstart = description;
             // Consecutive-rows mode. Row m is joined to row m+1. The loop stops at RowCount-2, so
             // m+1 is never past RowCount-2. With 10 rows, the last pair is rows 7 and 8. A row with
             // a blank longitude or latitude gives no segment to or from it.
@@ -422,7 +422,7 @@ namespace EXCEL转KML高级模式通用版本
                         // The segment is named "first to second" and uses the shared "lineshare"
                         // style. Both ends get the same height from the numeric control, written
                         // as lon,lat,height pairs separated by a space.
-                        this.kmldata = this.conplacemarkname + this.creatpointname(m) + "到" + this.creatpointname(m + 1) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, m].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(m) + "到" + this.creatpointname(m + 1) + this.condescriptiontxt + description + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, m].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     m++;
@@ -437,19 +437,19 @@ namespace EXCEL转KML高级模式通用版本
                 {
                     if ((this.dataGridView1[this.LonLatColumn, n].Value != null) && !(this.dataGridView1[this.LonLatColumn, n].Value.ToString().Trim() == ""))
                     {
-                        for (int num4 = 0; num4 < this.pointdescriptionarray.Count; num4++)
+                        for (int j = 0; j < this.pointdescriptionarray.Count; j++)
                         {
-                            str = str + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[num4])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[num4]), n].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[j]), n].Value.ToString() + "</hr>";
                         }
                         // Each row gets its own style id, "linestyle" plus the row index. The
                         // placemark below references the same id, so the two names have to stay
                         // identical.
                         this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor) : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor) : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
-                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + description + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     // Each row's description starts again from the text the first row started from.
-                    str = descriptionstart;
+                    description = descriptionstart;
                 }
             }
             // Same-row mode. One segment is drawn from the start longitude and latitude columns to
@@ -457,11 +457,11 @@ namespace EXCEL转KML高级模式通用版本
             // gives none.
             if (this.isSameRow)
             {
-                for (int num5 = this.LonLatStartRow - 1; num5 < this.dataGridView1.RowCount; num5++)
+                for (int i = this.LonLatStartRow - 1; i < this.dataGridView1.RowCount; i++)
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, i].Value != null) && !(this.dataGridView1[this.LongitudeColumn, i].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, i].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, i].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, i].Value.ToString().Trim() == ""))
                     {
-                        this.kmldata = this.conplacemarkname + this.creatpointname(num5) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(i) + this.condescriptiontxt + description + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, i].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, i].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, i].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, i].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                 }
@@ -545,12 +545,12 @@ namespace EXCEL转KML高级模式通用版本
                     this.pointpicturearray.Add(k.ToString());
                 }
             }
-            string str = "";
+            string description = "";
             if (!this.isreg)
             {
-                str = str + this.advertisement;
+                description = description + this.advertisement;
             }
-            string descriptionstart = str;
+            string descriptionstart = description;
             if (this.isSameColumn)
             {
                 int m = this.LonLatStartRow - 1;
@@ -558,7 +558,7 @@ namespace EXCEL转KML高级模式通用版本
                 {
                     if (((this.dataGridView1[this.LongitudeColumn, m].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m].Value.ToString().Trim() == "") && !(this.dataGridView1[this.LatitudeColumn, m].Value.ToString().Trim() == "") && (this.dataGridView1[this.LongitudeColumn, m + 1].Value != null) && !(this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString().Trim() == ""))
                     {
-                        this.kmldata = this.conplacemarkname + this.creatpointname(m) + "到" + this.creatpointname(m + 1) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, m].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(m) + "到" + this.creatpointname(m + 1) + this.condescriptiontxt + description + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, m].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.LongitudeColumn, m + 1].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, m + 1].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     m++;
@@ -570,26 +570,26 @@ namespace EXCEL转KML高级模式通用版本
                 {
                     if ((this.dataGridView1[this.LonLatColumn, n].Value != null) && !(this.dataGridView1[this.LonLatColumn, n].Value.ToString().Trim() == ""))
                     {
-                        for (int num4 = 0; num4 < this.pointdescriptionarray.Count; num4++)
+                        for (int j = 0; j < this.pointdescriptionarray.Count; j++)
                         {
-                            str = str + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[num4])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[num4]), n].Value.ToString() + "</hr>";
+                            description = description + "<hr>" + this.dataGridView1.Columns[Convert.ToInt32(this.pointdescriptionarray[j])].HeaderCell.Value.ToString() + ":" + this.dataGridView1[Convert.ToInt32(this.pointdescriptionarray[j]), n].Value.ToString() + "</hr>";
                         }
                         this.linestyletxt = this.linestyletxt + this.cr.creatlinearraystyle("linestyle" + n.ToString(), this.NormalLineColorcomboBox13.Text == "无" ? this.ToHexColor(this.NormalLineColorButton8.BackColor) : this.dataGridView1[this.NormalLineColor, n].Value.ToString(), this.NormalLineScalecomboBox12.Text == "无" ? this.NormalLineScalnumericUpDown6.Value.ToString() : this.dataGridView1[this.NormalLineScale, n].Value.ToString(), this.HighlightLineColorcomboBox15.Text == "无" ? this.ToHexColor(this.HighLightLineColorbutton9.BackColor) : this.dataGridView1[this.HighlightLineColor, n].Value.ToString(), this.HightlightLineScalecomboBox14.Text == "无" ? this.HighlighLineScalnumericUpDown8.Value.ToString() : this.dataGridView1[this.HighlightLineScale, n].Value.ToString());
-                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + str + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(n) + this.condescriptiontxt + description + "</description><styleUrl>#linestyle" + n.ToString() + this.conattiduemode + (this.comboBox1LineMode.Text == "无" ? this.LineModecomboBox1.Text : this.dataGridView1[this.LineHightMode, n].Value.ToString()) + this.linemodend + this.dataGridView1[this.LonLatColumn, n].Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                     // As in the saving version, each row's description starts again from the text
                     // the first row started from.
-                    str = descriptionstart;
+                    description = descriptionstart;
                 }
             }
             if (this.isSameRow)
             {
-                for (int num5 = this.LonLatStartRow - 1; num5 < this.dataGridView1.RowCount; num5++)
+                for (int i = this.LonLatStartRow - 1; i < this.dataGridView1.RowCount; i++)
                 {
-                    if (((this.dataGridView1[this.LongitudeColumn, num5].Value != null) && !(this.dataGridView1[this.LongitudeColumn, num5].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString().Trim() == ""))
+                    if (((this.dataGridView1[this.LongitudeColumn, i].Value != null) && !(this.dataGridView1[this.LongitudeColumn, i].Value.ToString().Trim() == "")) && !(this.dataGridView1[this.LatitudeColumn, i].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLongitudeColumn, i].Value.ToString().Trim() == "") && !(this.dataGridView1[this.endLatitudeColumn, i].Value.ToString().Trim() == ""))
                     {
-                        this.kmldata = this.conplacemarkname + this.creatpointname(num5) + this.condescriptiontxt + str + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, num5].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, num5].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
+                        this.kmldata = this.conplacemarkname + this.creatpointname(i) + this.condescriptiontxt + description + "</description><styleUrl>#lineshare</styleUrl><LineString><tessellate>1</tessellate><altitudeMode>" + this.LineModecomboBox1.Text + this.linemodend + this.dataGridView1[this.LongitudeColumn, i].Value.ToString() + "," + this.dataGridView1[this.LatitudeColumn, i].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + " " + this.dataGridView1[this.endLongitudeColumn, i].Value.ToString() + "," + this.dataGridView1[this.endLatitudeColumn, i].Value.ToString() + "," + this.LineHightNumbericUpdown.Value.ToString() + this.lineplaceend;
                         this.linecolcet = this.linecolcet + this.kmldata;
                     }
                 }
