@@ -50,8 +50,8 @@ namespace EXCEL转KML高级模式通用版本
                 // a is twice the area, so dividing by 3a gives the same result as dividing by 6
                 // times the area. The sign of a cancels out, so the centroid is correct for either
                 // winding direction.
-                Centroid.X = (float)(x / (3 * a)); // 计算重心坐标
-                Centroid.Y = (float)(y / (3 * a));
+                Centroid.X = x / (3 * a); // 计算重心坐标
+                Centroid.Y = y / (3 * a);
                 length = l;
                 // The sign is dropped only after the centroid has been computed, because the
                 // centroid needs the signed value.
