@@ -172,7 +172,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     // Every LineString placemark written in the two modes above refers to
                     // "#lineshare", so this shared style must exist in the output whenever either
                     // mode produced segments.
-                    linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+                    linestyletxt += cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
                 }
 
              
@@ -286,7 +286,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
 
             // The shared style is always written, even when no segment was produced, so the file
             // is valid and simply has no placemarks.
-            linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor).ToString(), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
+            linestyletxt = cr.creatlinearraystyle("lineshare", ToHexColor(NormalLineColorButton8.BackColor), NormalLineScalnumericUpDown6.Value.ToString(), ToHexColor(HighLightLineColorbutton9.BackColor), HighlighLineScalnumericUpDown8.Value.ToString());
 
             // The extension comparison ignores case, so a name ending in ".KML" gets no second
             // ".kml".

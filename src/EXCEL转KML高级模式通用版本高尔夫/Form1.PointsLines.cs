@@ -581,7 +581,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             if (isSameColumn || isSameRow)
             {
                 linestyletxt += cr.creatlinearraystyle("lineshare"
-                            , ToHexColor(NormalLineColorButton8.BackColor).ToString()
+                            , ToHexColor(NormalLineColorButton8.BackColor)
                             , NormalLineScalnumericUpDown6.Value.ToString()
                             , ToHexColor(HighLightLineColorbutton9.BackColor)
                             , HighlighLineScalnumericUpDown8.Value.ToString());
@@ -679,7 +679,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             }
 
             linestyletxt = cr.creatlinearraystyle("ABC"
-                        , ToHexColor(NormalLineColorButton8.BackColor).ToString()
+                        , ToHexColor(NormalLineColorButton8.BackColor)
                         , NormalLineScalnumericUpDown6.Value.ToString()
                         , ToHexColor(HighLightLineColorbutton9.BackColor)
                         , HighlighLineScalnumericUpDown8.Value.ToString());
@@ -771,7 +771,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                 }
             }
             linestyletxt = cr.creatlinearraystyle("ABC"
-                        , ToHexColor(NormalLineColorButton8.BackColor).ToString()
+                        , ToHexColor(NormalLineColorButton8.BackColor)
                         , NormalLineScalnumericUpDown6.Value.ToString()
                         , ToHexColor(HighLightLineColorbutton9.BackColor)
                         , HighlighLineScalnumericUpDown8.Value.ToString());

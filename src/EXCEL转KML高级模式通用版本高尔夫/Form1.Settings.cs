@@ -215,7 +215,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                                 itemchecklist = itemchecklist + i.ToString() + ",";
                             }
                         }
-                        mini.IniWriteValue("checkedlistbox", ckb.Name, itemchecklist.ToString());
+                        mini.IniWriteValue("checkedlistbox", ckb.Name, itemchecklist);
                     }
                 }
             }

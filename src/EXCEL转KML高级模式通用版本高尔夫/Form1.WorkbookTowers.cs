@@ -794,7 +794,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
                     // reference. Its colors come from the color buttons and its widths from the
                     // numeric controls. It is added after the per-row "linestyle" styles.
                     linestyletxt = linestyletxt + cr.creatlinearraystyle("lineshare",
-                        ToHexColor(NormalLineColorButton8.BackColor).ToString(),
+                        ToHexColor(NormalLineColorButton8.BackColor),
                         NormalLineScalnumericUpDown6.Value.ToString(),
                         ToHexColor(HighLightLineColorbutton9.BackColor),
                         HighlighLineScalnumericUpDown8.Value.ToString());
