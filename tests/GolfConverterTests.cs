@@ -176,6 +176,12 @@ namespace Tests
             f.openxls(Xls(P("one.xls"), ("s", Rows(2))));
             Assert.Equal("122.1", grid[1, 0].Value);
             Assert.Equal("无", grid.Columns[Head.Length].HeaderText);
+            Run("button17", P("one.xls")); // a second workbook: the settings list only its headers
+            Run("button6", P("heads"));
+            var ini = new 读取EXCEL.INIClass(P("heads.ini"));
+            Assert.Equal((Head.Length + 1).ToString(), ini.IniReadValue("datacolumncount", "count"));
+            Assert.Equal("无", ini.IniReadValue("datacolumn", Head.Length.ToString()));
+            Assert.Equal("", ini.IniReadValue("datacolumn", (Head.Length + 1).ToString()));
         }
 
         [Fact]

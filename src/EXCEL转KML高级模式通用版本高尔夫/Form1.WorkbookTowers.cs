@@ -87,6 +87,7 @@ namespace EXCEL转KML高级模式通用版本高尔夫
             // checked-list item index are both the grid column index. The KML builders use them
             // directly as dataGridView1 column numbers. Adding, removing or sorting items in only
             // one list would break that mapping.
+            DatagridViewHeadText.Clear();
             for (int i = 0; i < dataGridView1.Columns.Count; i++)
             {
                 ///表头列名称获取并加入
